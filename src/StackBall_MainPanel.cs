@@ -719,7 +719,7 @@ public class StackBall_MainPanel : MonoSingleton<StackBall_MainPanel>
     #endregion
 
     #region 收益加倍
-    public void IncomeZengBei(float value, bool isXianShi)
+    public void IncomeZengBei(float value, bool isXianShi = false)
     {
         if (isXianShi == false)
         {
@@ -732,7 +732,7 @@ public class StackBall_MainPanel : MonoSingleton<StackBall_MainPanel>
     #endregion
 
     #region 加速
-    public void JiaSuZengBei(float value, bool isXianShi)
+    public void JiaSuZengBei(float value, bool isXianShi = false)
     {
         if (isXianShi == false)
         {
@@ -793,7 +793,7 @@ public class StackBall_MainPanel : MonoSingleton<StackBall_MainPanel>
     /// <param name="diacount"></param>
     /// <param name="isAds"></param>
     /// <param name="isLottery"></param>
-    public void BuyBallByDiamond(int ballLv, int diacount, bool isAds, bool isLottery = false)
+    public void BuyBallByDiamond(int ballLv, int diacount, bool isAds = false, bool isLottery = false)
     {
         AudioManager.Instance.PlaySound(21);
         bool isExist = false;
@@ -893,7 +893,7 @@ public class StackBall_MainPanel : MonoSingleton<StackBall_MainPanel>
         yield return new WaitUntil(() => targetFile.isDone);
 
         Texture2D image = targetFile.texture;
-        Sprite sprite = Sprite.Create(targetFile.texture, new Rect(0, 0, image.width, image.height), new Vector2(0.5f, 0.5f));
+        Sprite sprite = Sprite.Create(targetFile.texture, new UnityEngine.Rect(0, 0, image.width, image.height), new Vector2(0.5f, 0.5f));
         Image iconImage = button.GetComponent<Image>();
         iconImage.sprite = sprite;
         iconImage.SetNativeSize();

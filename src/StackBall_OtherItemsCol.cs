@@ -40,7 +40,7 @@ public class StackBall_OtherItemsCol : MonoBehaviour
         print(data.diamondCount);
         if (data.diamondCount >= Singleton<StackBall_BinDataReader>.Instance.GetStoreConfigData(currentItemID).Price)
         {
-            float cardsValue = Singleton<StackBall_BinDataReader>.Instance.GetStoreConfigData(currentItemID).Income;
+            float cardsValue = (float)Singleton<StackBall_BinDataReader>.Instance.GetStoreConfigData(currentItemID).Income;
             data.diamondCount -= Singleton<StackBall_BinDataReader>.Instance.GetStoreConfigData(currentItemID).Price;
 
           

@@ -44,6 +44,7 @@ namespace tabtoy
         /// <param name="msg">内容</param>
         public override void WriteLog(LogLevel level, string msg)
         {
+            UnityEngine.Debug.Log(LevelToString(level) + msg);
         }
     }
 }

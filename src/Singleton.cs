@@ -1,0 +1,29 @@
+/// <summary>
+/// 单例基类: the first read of Instance makes the one T and calls its Init.
+/// </summary>
+public abstract class Singleton<T> where T : class, new()
+{
+    private static T instance;
+
+    public static T Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                // Stored before Init runs, so Init may itself read Instance (StackBall_DataManager does).
+                instance = new T();
+                Singleton<T> singleton = instance as Singleton<T>;
+                if (singleton != null)
+                {
+                    singleton.Init();
+                }
+            }
+            return instance;
+        }
+    }
+
+    protected abstract void Init();
+
+    protected abstract void UnInit();
+}

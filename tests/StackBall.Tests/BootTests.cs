@@ -1,0 +1,50 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>J1 boot, J2 idle income, J25 exit: the boot scene's object as the example creates it.</summary>
+public class BootTests
+{
+    [Fact]
+    public void BootLoadsTheMainSceneAndSavesTheDefaultBoard()
+    {
+        Game.Reset();
+        Game.Boot();
+
+        Assert.Equal("StackBall_MainScence", SceneManager.GetActiveScene().name);
+        Assert.NotNull(StackBall_MainPanel.Instance);
+        Assert.True(File.Exists(Path.Combine(Game.Dir, "storeData.json")));
+        StackBall_GameData saved = Game.Saved();
+        Assert.Equal(new[] { 1, 0, 0, 0, -1, -1, -1, -1, -1, -1, -1, -1 }, saved.packList.ToArray());
+        Assert.Equal(1, saved.currentLv);
+        // the switch server is not reachable: the key is left unset
+        Assert.False(PlayerPrefs.HasKey("HongBao"));
+    }
+
+    [Fact]
+    public void IncomeIsAddedEverySecondAndSaved()
+    {
+        Game.Start();
+        ulong start = ulong.Parse(Game.Data.coinsCount);
+
+        Game.Run(3f);
+
+        Assert.Equal("5", Game.Data.currentIncome);
+        Assert.Equal(start + 3 * 5, ulong.Parse(Game.Data.coinsCount));
+        Assert.Equal(Game.Data.coinsCount, Game.Saved().coinsCount);
+    }
+
+    [Fact]
+    public void EscapeSavesAndQuits()
+    {
+        Game.Start();
+        File.Delete(Path.Combine(Game.Dir, "game_Data.json"));
+
+        Host.PressKey(KeyCode.Escape);
+        Game.Run(0.2f);
+
+        Assert.True(Host.QuitRequested);
+        Assert.Equal(Game.Data.LastExitTimeChou, Game.Saved().LastExitTimeChou);
+    }
+}
