@@ -1,6 +1,6 @@
 // The host's part of the game, as the engine would play it on a phone: sets the data folder, creates the
 // boot scene's object (StackBall_GameLoder with AudioManager and GameDataCol) and runs frames.
-// Usage: dotnet run --project example [data folder] [seconds]
+// Usage: dotnet run --project example [data folder] [seconds]; ends with the back key.
 using System;
 using System.IO;
 using UnityEngine;
@@ -25,6 +25,11 @@ public static class Program
         boot.SetActive(true);
 
         Host.Run(seconds);
-        Console.WriteLine("Ran " + Time.time.ToString("F1") + " s; saved in " + data);
+        Console.WriteLine("Coins after " + Time.time.ToString("F1") + " s: " + Singleton<StackBall_DataManager>.Instance.data.coinsCount);
+
+        // The player leaves with the phone's back key: the game saves and asks the exit dialog.
+        Host.PressKey(KeyCode.Escape);
+        Host.Run(1f);
+        Console.WriteLine((Host.QuitRequested ? "Quit; saved in " : "Still running; saved in ") + data);
     }
 }
