@@ -157,11 +157,11 @@ void Welvabex_Games_getPrjectId(char *project_id, int size)
 
 void Welvabex_Games_getSafeInsets(float *left, float *top, float *right, float *bottom)
 {
-    /* No cut-outs. */
+    /* A portrait phone with a notch at the top and a gesture bar at the bottom (pixels). */
     *left = 0;
-    *top = 0;
+    *top = 80;
     *right = 0;
-    *bottom = 0;
+    *bottom = 40;
 }
 
 int Welvabex_Games_isComment(void)

@@ -75,9 +75,11 @@ public static class MainScene
         HongBaoPanel hongBao = Make<HongBaoPanel>("HongBaoPanel", c);
         hongBao.tips = new GameObject[3];
         for (int i = 0; i < 3; i++) hongBao.tips[i] = Obj("tip" + i, hongBao.transform);
+        hongBao.openPanel.SetActive(false);
         main.HongBaoUI = hongBao.gameObject;
         StackBall_DoubleIncomePanel doubleIncome = Make<StackBall_DoubleIncomePanel>("DoubleIncomePanel", c);
         StackBall_UFOCol ufo = Make<StackBall_UFOCol>("UFO", c);
+        Object.DestroyImmediate(ufo.chanChuPanel);
         Obj("body", ufo.transform);
         Add<Button>("btn", ufo.transform);
         ufo.chanChuPanel = doubleIncome.gameObject;
