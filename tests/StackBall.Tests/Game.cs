@@ -52,6 +52,7 @@ public static class Game
         Scenes.Clear();
         Errors.Clear();
         Scenes["StackBall_MainScence"] = () => MainScene.Build();
+        Scenes["StackBall_GameScence"] = () => GameScene.Build();
     }
 
     /// <summary>Starts the game as the phone does and runs until the main scene has loaded.</summary>
