@@ -52,7 +52,7 @@ namespace UnityEngine
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object
         {
             foreach (GameObject go in Engine.Live())
-                if (includeInactive || go.activeInHierarchy)
+                if ((includeInactive || go.activeInHierarchy) && !go.transform.root.gameObject.isAsset)
                 {
                     if (go is T t) return t;
                     foreach (Component c in go.components) if (c is T tc && !c.isDestroyed) return tc;

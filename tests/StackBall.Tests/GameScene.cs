@@ -52,6 +52,7 @@ public static class GameScene
         HongBaoPanel hongBao = Make<HongBaoPanel>("HongBaoPanel", c);
         hongBao.tips = new GameObject[3];
         for (int i = 0; i < 3; i++) hongBao.tips[i] = Obj("tip" + i, hongBao.transform);
+        hongBao.openPanel.SetActive(false);
         game.HongBaoUI = hongBao.gameObject;
         game.gameObject.SetActive(true);
         StackBall_FailPanel fail = Make<StackBall_FailPanel>("FailPanel", c);

@@ -90,31 +90,29 @@ public class HongBaoTests
     }
 
     [Fact]
-    public void LevelEnvelopePausesUntilClosedThenOpensTheFollowUpPanel()
+    public void WinOpensTheLevelEnvelopeAndClosingOpensThePassPanel()
     {
-        Game.Start();
-        StackBall_GamePanel gp = Make<StackBall_GamePanel>("GamePanel", null);
-        HongBaoPanel hb = Make<HongBaoPanel>("HongBaoPanel", null);
-        hb.tips = new[] { Obj("tip0", hb.transform), Obj("tip1", hb.transform), Obj("tip2", hb.transform) };
-        hb.openPanel.SetActive(false);
-        gp.HongBaoUI = hb.gameObject;
-        GameObject revive = Obj("RevivePanel", null, false);
-
-        StackBall_GamePanel.Instance.OpenHongBao(HongBaoType.Game, 2, true, revive);
-        Time.timeScale = 0;
+        Start(false).playBtn.onClick.Invoke();
+        Game.Run(0.2f);
+        LevelTests.Win(Object.FindObjectOfType<BallControl>());
+        StackBall_GamePanel gp = StackBall_GamePanel.Instance;
+        HongBaoPanel hb = gp.HongBaoUI.GetComponent<HongBaoPanel>();
+        GameObject pass = StackBall_GameManager.Instance.PassPanel;
         Assert.True(hb.gameObject.activeSelf);
-        Assert.True(hb.tips[2].activeSelf);
+        Assert.True(hb.tips[1].activeSelf);
+        Assert.False(pass.activeSelf);
         TakeAndClose(hb);
 
         Assert.Equal(0.16, Game.Data.currentMoney, 6);
         Assert.Equal(1, Game.Data.indexByGame);
-        Assert.Equal(1f, Time.timeScale);
-        Assert.True(revive.activeSelf);
+        Assert.True(pass.activeSelf);
 
-        // From 18 a game envelope pays 0.01; past its table 0.05.
+        // A fail or fever envelope stops the game until it is closed; from 18 it pays 0.01; past its table 0.05.
         Game.Data.currentMoney = 18;
         gp.OpenHongBao(HongBaoType.Game, 2);
+        Time.timeScale = 0;
         TakeAndClose(hb);
+        Assert.Equal(1f, Time.timeScale);
         Assert.Equal(18.01, Game.Data.currentMoney, 5);
         Game.Data.currentMoney = 1;
         Game.Data.indexByGame = 73;

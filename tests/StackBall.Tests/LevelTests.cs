@@ -50,7 +50,7 @@ public class LevelTests
         }
     }
 
-    static void Win(BallControl ctl)
+    internal static void Win(BallControl ctl)
     {
         Smash(ctl, 1);
         Hit(Ground);
