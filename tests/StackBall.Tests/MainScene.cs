@@ -78,8 +78,7 @@ public static class MainScene
         hongBao.openPanel.SetActive(false);
         main.HongBaoUI = hongBao.gameObject;
         StackBall_DoubleIncomePanel doubleIncome = Make<StackBall_DoubleIncomePanel>("DoubleIncomePanel", c);
-        StackBall_UFOCol ufo = Make<StackBall_UFOCol>("UFO", c);
-        Object.DestroyImmediate(ufo.chanChuPanel);
+        StackBall_UFOCol ufo = Obj("UFO", c, false).AddComponent<StackBall_UFOCol>();
         Obj("body", ufo.transform);
         Add<Button>("btn", ufo.transform);
         ufo.chanChuPanel = doubleIncome.gameObject;
