@@ -86,6 +86,7 @@ public class StackBall_DoubleIncomePanel : MonoBehaviour
         };
         welvabex.OnAdCloseCallback adCloseCallback = delegate (bool isRewarded)
         {
+            AudioManager.Instance.ChangeMusicVolume(1);
             if (isRewarded)
             {
                 if (GameDataCol.Instance.IncomeBeiShu_XianShi == 1)

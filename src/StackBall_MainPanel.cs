@@ -234,6 +234,8 @@ public class StackBall_MainPanel : MonoSingleton<StackBall_MainPanel>
                 DropEggs(32);
             }
         });
+
+        OpenLiXianPanel();
     }
 
     #region 转盘小红点

@@ -17,8 +17,11 @@ public class StackBall_SignPanel : MonoBehaviour
 
     private void OnEnable()
     {
+        signBtn.onClick.RemoveListener(SignClick);
         signBtn.onClick.AddListener(SignClick);
+        signByAdsBtn.onClick.RemoveListener(SignByAdsClick);
         signByAdsBtn.onClick.AddListener(SignByAdsClick);
+        closeBtn.onClick.RemoveListener(ClosePanelClick);
         closeBtn.onClick.AddListener(ClosePanelClick);
 
         data = Singleton<StackBall_DataManager>.Instance.data;
@@ -66,7 +69,7 @@ public class StackBall_SignPanel : MonoBehaviour
             return;
         }
 
-        if (continuousSignTimes > 7)
+        if (continuousSignTimes >= 7)
         {  //连续签到七天签到次数需要归零重新计算
             GameSign.resetSignNum(Singleton<Const>.Instance.modeId);
             continuousSignTimes = GameSign.getSignNum(Singleton<Const>.Instance.modeId);

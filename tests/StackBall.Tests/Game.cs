@@ -54,6 +54,16 @@ public static class Game
         Scenes["StackBall_MainScence"] = () => MainScene.Build();
     }
 
+    /// <summary>The app closed and started again: engine and singletons fresh, the same data folder (Boot next).</summary>
+    public static void Restart()
+    {
+        string dir = Dir;
+        Reset();
+        Directory.SetCurrentDirectory(dir);
+        Directory.Delete(Dir);
+        Dir = Application.persistentDataPath = dir;
+    }
+
     /// <summary>Starts the game as the phone does and runs until the main scene has loaded.</summary>
     public static void Boot()
     {

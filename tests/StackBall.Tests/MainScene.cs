@@ -77,12 +77,13 @@ public static class MainScene
         for (int i = 0; i < 3; i++) hongBao.tips[i] = Obj("tip" + i, hongBao.transform);
         main.HongBaoUI = hongBao.gameObject;
         StackBall_DoubleIncomePanel doubleIncome = Make<StackBall_DoubleIncomePanel>("DoubleIncomePanel", c);
-        StackBall_UFOCol ufo = Make<StackBall_UFOCol>("UFO", c);
+        StackBall_UFOCol ufo = Obj("UFO", c, false).AddComponent<StackBall_UFOCol>();
         Obj("body", ufo.transform);
         Add<Button>("btn", ufo.transform);
         ufo.chanChuPanel = doubleIncome.gameObject;
         doubleIncome.ufoBtn = ufo.gameObject;
         main.ufoBtn = ufo.gameObject;
+        ufo.gameObject.SetActive(true);
 
         main.gameObject.SetActive(true);
         canvas.SetActive(true);
