@@ -84,6 +84,7 @@ public static class MainScene
         ufo.chanChuPanel = doubleIncome.gameObject;
         doubleIncome.ufoBtn = ufo.gameObject;
         main.ufoBtn = ufo.gameObject;
+        ufo.gameObject.SetActive(true);
 
         main.gameObject.SetActive(true);
         canvas.SetActive(true);
