@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic;
         /// <summary>The first enabled camera tagged "MainCamera".</summary>
         public static Camera main
         {
@@ -37,11 +36,9 @@ namespace UnityEngine
         public float drag;
         public bool useGravity = true;
         public bool isKinematic;
-        public float mass = 1f;
         public RigidbodyConstraints constraints;
-        /// <summary>Forces are recorded, not simulated.</summary>
-        public Vector3 lastForce;
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { lastForce = force; }
+        /// <summary>Forces are not simulated.</summary>
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { }
     }
 
     public class Collider : Component
@@ -49,15 +46,13 @@ namespace UnityEngine
         public bool isTrigger;
         public bool enabled = true;
     }
-    public class MeshCollider : Collider { public bool convex; }
+    public class MeshCollider : Collider { }
     public class BoxCollider : Collider { }
     public class SphereCollider : Collider { }
 
     public struct ContactPoint
     {
         public Vector3 point;
-        public Vector3 normal;
-        public Collider otherCollider;
     }
 
     /// <summary>What a host builds to deliver OnCollisionEnter.</summary>
@@ -81,7 +76,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
         float startedAt = -1f;
         public bool isPlaying
         {
@@ -89,7 +83,6 @@ namespace UnityEngine
         }
         public void Play() { startedAt = Time.unscaledTime; }
         public void Stop() { startedAt = -1f; }
-        public void Pause() { startedAt = -1f; }
     }
 
     public class ParticleSystem : Component
@@ -103,9 +96,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void Play(string stateName) { parameters["state"] = stateName; }
     }
 
     public class Material : Object
@@ -115,7 +105,6 @@ namespace UnityEngine
         public Material(Material source) { color = source.color; foreach (var kv in source.colors) colors[kv.Key] = kv.Value; }
         public Color color = Color.white;
         public void SetColor(string name, Color value) { if (name == "_Color") color = value; else colors[name] = value; }
-        public Color GetColor(string name) { return name == "_Color" ? color : colors.TryGetValue(name, out Color c) ? c : Color.white; }
     }
 
     public class Renderer : Component

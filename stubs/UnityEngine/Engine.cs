@@ -164,7 +164,6 @@ namespace UnityEngine
             invokes.Add(new Invocation { owner = mb, method = method, time = Time.time + delay, repeat = repeat });
         }
         internal static void CancelInvoke(MonoBehaviour mb, string method) { invokes.RemoveAll(i => i.owner == (object)mb && (method == null || i.method == method)); }
-        internal static bool IsInvoking(MonoBehaviour mb, string method) { return invokes.Exists(i => i.owner == (object)mb && i.method == method); }
 
         static void RunInvokes()
         {
@@ -390,7 +389,6 @@ namespace UnityEngine
         internal float seconds, until;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
     public class CustomYieldInstruction : IEnumerator
     {
         public virtual bool keepWaiting { get { return false; } }
