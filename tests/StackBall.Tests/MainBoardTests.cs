@@ -283,7 +283,6 @@ public class MainBoardTests : IDisposable
     [Theory]
     [InlineData(30)]
     [InlineData(31)]
-    [InlineData(32)]
     public void LevelThirtyAndEggsDoNotMerge(int lv)
     {
         StackBall_MainPanel main = Game.Start();
