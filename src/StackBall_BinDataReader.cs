@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using DataBase;
 using tabtoy;
 using UnityEngine;
@@ -34,16 +33,8 @@ public class StackBall_BinDataReader : Singleton<StackBall_BinDataReader>
     /// </summary>
     private DataReader OpenTable(string path)
     {
-        TextAsset asset = Resources.Load<TextAsset>(path);
-        if (asset == null)
-        {
-            throw new FileNotFoundException("Config table not found in Resources: " + path);
-        }
-        DataReader reader = new DataReader(asset.bytes);
-        if (!reader.ReadHeader())
-        {
-            throw new InvalidDataException("Not a tabtoy table: " + path);
-        }
+        DataReader reader = new DataReader(Resources.Load<TextAsset>(path).bytes);
+        reader.ReadHeader();
         return reader;
     }
 

@@ -20,14 +20,14 @@ public static class Game
     /// <summary>Builders of the scenes the game loads by name; a test may replace or extend one.</summary>
     public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
 
-    /// <summary>Exceptions and errors the game logged since the last Reset.</summary>
+    /// <summary>Exceptions, errors and warnings logged since the last Reset.</summary>
     public static readonly List<string> Errors = new List<string>();
 
     static Game()
     {
         Application.logMessageReceived += (text, stack, type) =>
         {
-            if (type == LogType.Exception || type == LogType.Error) Errors.Add(text + "\n" + stack);
+            if (type != LogType.Log) Errors.Add(text + "\n" + stack);
         };
         SceneManager.sceneLoaded += (scene, mode) =>
         {
