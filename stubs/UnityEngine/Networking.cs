@@ -50,8 +50,6 @@ namespace UnityEngine.Networking
         public string text { get { return Encoding.UTF8.GetString(data); } }
     }
 
-    public class UnityWebRequestAsyncOperation : AsyncOperation { }
-
     public class UnityWebRequest
     {
         readonly string url;
@@ -62,9 +60,9 @@ namespace UnityEngine.Networking
         UnityWebRequest(string url) { this.url = url; }
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri); }
 
-        public UnityWebRequestAsyncOperation SendWebRequest()
+        public AsyncOperation Send()
         {
-            UnityWebRequestAsyncOperation op = new UnityWebRequestAsyncOperation();
+            AsyncOperation op = new AsyncOperation();
             Http.Get(url).ContinueWith(t =>
             {
                 error = Http.Error(t);
@@ -74,7 +72,6 @@ namespace UnityEngine.Networking
             });
             return op;
         }
-        public UnityWebRequestAsyncOperation Send() { return SendWebRequest(); }
     }
 }
 
