@@ -13,6 +13,8 @@ namespace UnityEngine
     public static class Host
     {
         public static bool QuitRequested { get; internal set; }
+        /// <summary>Web requests (WWW, UnityWebRequest) not answered yet.</summary>
+        public static int WebRequests { get { return Http.pending; } }
 
         /// <summary>Runs one frame of dt seconds (scaled by Time.timeScale for game time).</summary>
         public static void Frame(float dt = 1f / 30f) { Engine.Frame(dt); }

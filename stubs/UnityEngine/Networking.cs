@@ -1,10 +1,12 @@
 // Stand-in for Unity's WWW and UnityWebRequest: a real GET through HttpClient (file:// reads the file);
-// a failure gives `error`. Also the AOT attribute the SDK wrapper marks its callbacks with, and the
+// a failure gives `error`. The setting WEB_HOSTS ("<host>=http://127.0.0.1:<port>[,...]", from the
+// environment) sends the requests for a host to an address on this machine instead. Also the AOT attribute the SDK wrapper marks its callbacks with, and the
 // Unity.Jobs namespace that one script names in a using.
 using System;
 using System.IO;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -12,11 +14,26 @@ namespace UnityEngine
     internal static class Http
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+        internal static int pending;
 
         internal static Task<byte[]> Get(string url)
         {
-            if (url.StartsWith("file://")) return Task.Run(() => File.ReadAllBytes(new Uri(url).LocalPath));
-            return client.GetByteArrayAsync(url);
+            Task<byte[]> task = url.StartsWith("file://") ? Task.Run(() => File.ReadAllBytes(new Uri(url).LocalPath))
+                : client.GetByteArrayAsync(Redirect(url));
+            Interlocked.Increment(ref pending);
+            task.ContinueWith(t => Interlocked.Decrement(ref pending));
+            return task;
+        }
+
+        static string Redirect(string url)
+        {
+            Uri uri = new Uri(url);
+            foreach (string pair in (Environment.GetEnvironmentVariable("WEB_HOSTS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] kv = pair.Split('=', 2);
+                if (kv[0].Trim() == uri.Host) return kv[1].Trim().TrimEnd('/') + uri.PathAndQuery;
+            }
+            return url;
         }
 
         internal static string Error(Task<byte[]> task)

@@ -3,14 +3,14 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>J1 boot, J2 idle income, J25 exit: the boot scene's object as the example creates it.</summary>
+/// <summary>J1 boot and the game-switch server's answer, J2 idle income, J25 exit: the boot scene's object as the example creates it.</summary>
 public class BootTests
 {
     [Fact]
     public void BootLoadsTheMainSceneAndSavesTheDefaultBoard()
     {
         Game.Reset();
-        Game.Boot();
+        Game.BootAsking(null);
 
         Assert.Equal("StackBall_MainScence", SceneManager.GetActiveScene().name);
         Assert.NotNull(StackBall_MainPanel.Instance);
@@ -18,8 +18,26 @@ public class BootTests
         StackBall_GameData saved = Game.Saved();
         Assert.Equal(new[] { 1, 0, 0, 0, -1, -1, -1, -1, -1, -1, -1, -1 }, saved.packList.ToArray());
         Assert.Equal(1, saved.currentLv);
-        // the switch server is not reachable: the key is left unset
+        // no switch server is set: the request fails and the key is left unset
         Assert.False(PlayerPrefs.HasKey("HongBao"));
+    }
+
+    [Theory]
+    [InlineData("1", 1)]
+    [InlineData("0", 0)]
+    [InlineData("2", 0)]
+    public void TheSwitchServersAnswerTurnsTheRedEnvelopesOnOrOff(string answer, int hongBao)
+    {
+        Game.Reset();
+        if (hongBao == 0) PlayerPrefs.SetInt("HongBao", 1);
+        Game.BootAsking(answer);
+        Game.Run(1.2f);
+
+        Assert.Equal(hongBao, PlayerPrefs.GetInt("HongBao"));
+        StackBall_MainPanel main = StackBall_MainPanel.Instance;
+        Assert.Equal(hongBao == 1, main.imgHongBao.activeSelf);
+        if (hongBao == 1) Assert.Equal(HongBaoType.XinRen, main.HongBaoUI.GetComponent<HongBaoPanel>().type);
+        if (hongBao == 1) Assert.True(main.HongBaoUI.activeSelf);
     }
 
     [Fact]

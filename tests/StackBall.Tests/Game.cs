@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using PathologicalGames;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -45,6 +46,7 @@ public static class Game
         Directory.CreateDirectory(Dir);
         Directory.SetCurrentDirectory(Dir);
         Application.persistentDataPath = Dir;
+        Environment.SetEnvironmentVariable("WEB_HOSTS", null);
         foreach (Type t in typeof(Const).Assembly.GetTypes())
             for (Type b = t.BaseType; b != null; b = b.BaseType)
                 if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>))
@@ -75,6 +77,19 @@ public static class Game
         boot.AddComponent<GameDataCol>();
         boot.SetActive(true);
         Host.Run(0.5f);
+    }
+
+    /// <summary>Boots with the game-switch server's stand-in giving this game the switch `answer` (null: no server,
+    /// no setting), and runs frames paced to real time until the boot's request is done (at most 10 s).</summary>
+    public static void BootAsking(string answer)
+    {
+        using (GameSwitchServer server = answer == null ? null : new GameSwitchServer(welvabex.GaltaBex.getPrjectId() + "=" + answer))
+        {
+            if (server != null) Environment.SetEnvironmentVariable("WEB_HOSTS", "gameswitch.example=" + server.Address);
+            Boot();
+            for (int i = 0; i < 1000 && Host.WebRequests > 0; i++) { Host.Frame(); Thread.Sleep(10); }
+            Host.Frame();
+        }
     }
 
     /// <summary>Reset, boot, and the main panel after its first frames.</summary>

@@ -6,13 +6,17 @@ using static Scene;
 /// <summary>J23: red envelopes (HongBaoPanel), the 19.5 threshold, cash-out (TiXianPanel) and rules (ShuoMingPanel).</summary>
 public class HongBaoTests
 {
-    /// <summary>Boot with the switch set to 1 as the server's answer "1" sets it (the request itself fails here).</summary>
+    /// <summary>A newcomer boots with the switch server answering "1"; otherwise the switch is 1 from an earlier run.</summary>
     static StackBall_MainPanel Start(bool newcomer = true)
     {
         Game.Reset();
-        PlayerPrefs.SetInt("HongBao", 1);
-        if (!newcomer) Game.Data.isXinRen = false;
-        Game.Boot();
+        if (newcomer) Game.BootAsking("1");
+        else
+        {
+            PlayerPrefs.SetInt("HongBao", 1);
+            Game.Data.isXinRen = false;
+            Game.Boot();
+        }
         Game.Run(1.2f);
         return StackBall_MainPanel.Instance;
     }
