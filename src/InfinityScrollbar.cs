@@ -156,7 +156,7 @@ public class InfinityScrollbar : MonoBehaviour
 				myHandle_rect.gameObject.SetActive(value: true);
 			}
 			float num = _grid_y / (grid_maxHight + myHeght);
-			float num2 = -1f * num * (y_min - y_max) + y_max;
+			handle_Pos_y = -1f * num * (y_min - y_max) + y_max;
 			if (handle_Pos_y > y_max)
 			{
 				handle_Pos_y = y_max;
@@ -165,7 +165,7 @@ public class InfinityScrollbar : MonoBehaviour
 			{
 				handle_Pos_y = y_min;
 			}
-			myHandle_rect.anchoredPosition = new Vector2(0f, num2);
+			myHandle_rect.anchoredPosition = new Vector2(0f, handle_Pos_y);
 		}
 	}
 

@@ -10,7 +10,7 @@ public class ShakeOnTrigger : MonoBehaviour
 		_shakeInstance = CameraShaker.Instance.StartShake(2f, 15f, 2f);
 		// Fading out at once keeps this shake silent until the player enters the trigger.
 		_shakeInstance.StartFadeOut(0f);
-		_shakeInstance.DeleteOnInactive = true;
+		_shakeInstance.DeleteOnInactive = false;
 	}
 
 	private void OnTriggerEnter(Collider c)

@@ -69,8 +69,8 @@ public class StackBall_SignPanel : MonoBehaviour
             return;
         }
 
-        if (continuousSignTimes >= 7)
-        {  //连续签到七天签到次数需要归零重新计算
+        if (continuousSignTimes >= 7 && GameSign.isNeedSign(Singleton<Const>.Instance.modeId))
+        {  //连续签到七天后，下次签到时签到次数需要归零重新计算
             GameSign.resetSignNum(Singleton<Const>.Instance.modeId);
             continuousSignTimes = GameSign.getSignNum(Singleton<Const>.Instance.modeId);
             if (continuousSignTimes == -1)

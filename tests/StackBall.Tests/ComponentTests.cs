@@ -33,25 +33,30 @@ public class ComponentTests
     }
 
     [Fact]
-    public void TriggerShakeIsDroppedAtStartSoThePlayerEnteringMovesNothing()
+    public void PlayerInTheTriggerShakesTheCameraAndLeavingFadesItBackToRest()
     {
         Transform cam = Camera();
         ShakeOnTrigger trigger = Add<ShakeOnTrigger>("Trigger", null);
         BoxCollider player = Add<BoxCollider>("Player", null);
         player.gameObject.tag = "Player";
-        Game.Run(0.1f);
-
-        // Start fades the shake out at once with DeleteOnInactive: the shaker drops it on its next
-        // frame, so the later StartFadeIn changes an instance nobody applies.
-        Assert.Empty((System.Collections.IList)Get(cam.GetComponent<CameraShaker>(), "cameraShakeInstances"));
-        trigger.SendMessage("OnTriggerEnter", player);
-        for (int i = 0; i < 45; i++)
-        {
-            Game.Run(1f / 30f);
-            Assert.Equal(Vector3.zero, cam.localPosition);
-        }
-        trigger.SendMessage("OnTriggerExit", player);
+        BoxCollider other = Add<BoxCollider>("Other", null);
         Game.Run(0.5f);
+        Assert.Equal(Vector3.zero, cam.localPosition);
+
+        // another tag does nothing
+        trigger.SendMessage("OnTriggerEnter", other);
+        Game.Run(1f);
+        Assert.Equal(Vector3.zero, cam.localPosition);
+
+        trigger.SendMessage("OnTriggerEnter", player);
+        Game.Run(1f);
+        Assert.NotEqual(Vector3.zero, cam.localPosition);
+        trigger.SendMessage("OnTriggerExit", other);
+        Game.Run(1f);
+        Assert.NotEqual(Vector3.zero, cam.localPosition);
+
+        trigger.SendMessage("OnTriggerExit", player);
+        Game.Run(3.1f);
         Assert.Equal(Vector3.zero, cam.localPosition);
         Assert.Empty(Game.Errors);
     }
@@ -122,6 +127,11 @@ public class ComponentTests
         sb.OnInfinityGridMove(195f);
         Assert.Equal(-100f, handle.anchoredPosition.y, 3);
         sb.OnInfinityGridMove(390f);
+        Assert.Equal(h / 2 - 200f, handle.anchoredPosition.y, 3);
+        // Overscrolled past either end (an elastic drag): the handle stays at the bar's top or bottom.
+        sb.OnInfinityGridMove(-50f);
+        Assert.Equal(-h / 2, handle.anchoredPosition.y, 3);
+        sb.OnInfinityGridMove(450f);
         Assert.Equal(h / 2 - 200f, handle.anchoredPosition.y, 3);
 
         sb.OnInfinityGridMove(0f);

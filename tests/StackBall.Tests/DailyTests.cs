@@ -84,12 +84,16 @@ public class DailyTests
         return main.SignPanel.GetComponent<StackBall_SignPanel>();
     }
 
-    /// <summary>Taps a button, lets the ad and the sign thread finish, then the 0.7 s diamond tween.</summary>
-    static void Tap(Button button)
+    /// <summary>Taps a button, runs frames until the sign's callback has come (the diamond flies, or the sign
+    /// failed), then the 0.7 s diamond tween.</summary>
+    static void Tap(StackBall_SignPanel sign, Button button)
     {
+        bool failed = false;
+        Application.LogCallback seen = (text, stack, type) => failed |= text == "Sign in FAILED!";
+        Application.logMessageReceived += seen;
         button.onClick.Invoke();
-        Game.Run(0.2f);
-        Thread.Sleep(100);
+        for (int i = 0; i < 1000 && !failed && !sign.imgDiamond.activeSelf; i++) { Game.Run(1f / 30f); Thread.Sleep(2); }
+        Application.logMessageReceived -= seen;
         Game.Run(1f);
     }
 
@@ -104,7 +108,7 @@ public class DailyTests
         sign.closeBtn.onClick.Invoke();
         sign = OpenSign(main); // opened twice: one click still signs once
 
-        Tap(sign.signBtn);
+        Tap(sign, sign.signBtn);
 
         Assert.Equal(20, Game.Data.diamondCount);
         Assert.Equal(20, Game.Saved().diamondCount);
@@ -114,7 +118,7 @@ public class DailyTests
         Assert.False(sign.signBtn.interactable);
         Assert.DoesNotContain("Sign in FAILED!", logs);
 
-        Tap(sign.signBtn); // the same day again: refused
+        Tap(sign, sign.signBtn); // the same day again: refused
         Assert.Contains("Sign in FAILED!", logs);
         Assert.Equal(20, Game.Data.diamondCount);
         Game.Run(1f);
@@ -125,7 +129,6 @@ public class DailyTests
     [Theory]
     [InlineData(2, 1, 40, 3)] // streak goes on: day 3
     [InlineData(3, 3, 20, 1)] // more than a day missed: the streak restarts
-    [InlineData(7, 1, 20, 1)] // a full week signed: a new week starts
     public void TheStreakPicksTheReward(int count, int daysAgo, int diamonds, int newCount)
     {
         StackBall_MainPanel main = Game.Start();
@@ -133,10 +136,33 @@ public class DailyTests
         StackBall_SignPanel sign = OpenSign(main);
         Assert.Equal(count == 2, sign.items[1].GetChild(0).gameObject.activeSelf);
 
-        Tap(sign.signBtn);
+        Tap(sign, sign.signBtn);
 
         Assert.Equal(diamonds, Game.Data.diamondCount);
         Assert.Equal(newCount + " " + Day(0), File.ReadAllText(SignFile).Trim());
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void TheSeventhSignShowsTheFullWeekAndTheNextDayStartsANewOne()
+    {
+        StackBall_MainPanel main = Game.Start();
+        File.WriteAllText(SignFile, "6 " + Day(1) + "\n");
+        StackBall_SignPanel sign = OpenSign(main);
+
+        Tap(sign, sign.signBtn);
+        Assert.Equal(80, Game.Data.diamondCount);
+        Assert.Equal("7 " + Day(0), File.ReadAllText(SignFile).Trim());
+        Assert.All(sign.items, item => Assert.True(item.GetChild(5).gameObject.activeSelf));
+
+        // the next day a sign is due again: the week is reset on opening and pays day 1's 20
+        File.WriteAllText(SignFile, "7 " + Day(1) + "\n");
+        sign.closeBtn.onClick.Invoke();
+        sign = OpenSign(main);
+        Assert.All(sign.items, item => Assert.False(item.GetChild(5).gameObject.activeSelf));
+        Tap(sign, sign.signBtn);
+        Assert.Equal(80 + 20, Game.Data.diamondCount);
+        Assert.Equal("1 " + Day(0), File.ReadAllText(SignFile).Trim());
         Assert.Empty(Game.Errors);
     }
 
@@ -147,7 +173,7 @@ public class DailyTests
         StackBall_SignPanel sign = OpenSign(main);
         Assert.True(sign.signByAdsBtn.gameObject.activeSelf);
 
-        Tap(sign.signByAdsBtn);
+        Tap(sign, sign.signByAdsBtn);
 
         Assert.Equal(60, Game.Data.diamondCount);
         Assert.Equal("1 " + Day(0), File.ReadAllText(SignFile).Trim());
