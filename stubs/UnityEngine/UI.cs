@@ -76,6 +76,17 @@ namespace UnityEngine.UI
         public class ScrollRectEvent : UnityEvent<Vector2> { }
         public RectTransform content;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+        Vector2 lastPosition;
+
+        /// <summary>As the engine does after the frame's updates: when the content has moved (the host moves it
+        /// as a finger would), onValueChanged gets the scroll position, 0..1 from left and from bottom.</summary>
+        void LateUpdate()
+        {
+            if (content == null || content.anchoredPosition == lastPosition) return;
+            lastPosition = content.anchoredPosition;
+            Vector2 hidden = content.sizeDelta - ((RectTransform)transform).sizeDelta;
+            onValueChanged.Invoke(new Vector2(hidden.x > 0 ? -lastPosition.x / hidden.x : 0, hidden.y > 0 ? 1 - lastPosition.y / hidden.y : 1));
+        }
     }
 
     public class RectOffset

@@ -67,8 +67,8 @@ public static class Game
         Dir = Application.persistentDataPath = dir;
     }
 
-    /// <summary>Starts the game as the phone does and runs until the main scene has loaded.</summary>
-    public static void Boot()
+    /// <summary>Starts the game as the phone does and runs frames for the given time (0.5 s: the main scene has loaded).</summary>
+    public static void Boot(float seconds = 0.5f)
     {
         GameObject boot = new GameObject("StackBall_GameLoder");
         boot.SetActive(false);
@@ -76,19 +76,20 @@ public static class Game
         boot.AddComponent<AudioManager>();
         boot.AddComponent<GameDataCol>();
         boot.SetActive(true);
-        Host.Run(0.5f);
+        Host.Run(seconds);
     }
 
     /// <summary>Boots with the game-switch server's stand-in giving this game the switch `answer` (null: no server,
-    /// no setting), and runs frames paced to real time until the boot's request is done (at most 10 s).</summary>
+    /// no setting), and runs frames paced to real time, as on a phone, until the boot's request is done (at most
+    /// 10 s), then half a second more.</summary>
     public static void BootAsking(string answer)
     {
         using (GameSwitchServer server = answer == null ? null : new GameSwitchServer(welvabex.GaltaBex.getPrjectId() + "=" + answer))
         {
             if (server != null) Environment.SetEnvironmentVariable("WEB_HOSTS", "gameswitch.example=" + server.Address);
-            Boot();
-            for (int i = 0; i < 1000 && Host.WebRequests > 0; i++) { Host.Frame(); Thread.Sleep(10); }
-            Host.Frame();
+            Boot(0f);
+            for (int i = 0; i < 300 && Host.WebRequests > 0; i++) { Host.Frame(); Thread.Sleep(33); }
+            Host.Run(0.5f);
         }
     }
 

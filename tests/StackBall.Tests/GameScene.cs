@@ -7,7 +7,7 @@ using static Scene;
 /// the pools Floors ("Stack_1".."Stack_9") and Particles ("waterStain"), Ground, GroundControl (child 0 the
 /// pole, floors 1..150), the Canvas with the game panel and the Pass, Revive, Fail and Comment panels
 /// (inactive), StackBall_GameManager, and Player (BallControl with "dibeiji" and "siwang"; the ball
-/// prefab Ball/ball_1 is instantiated under it).
+/// prefab of the chosen skin, Ball/ball_1..ball_30, is instantiated under it).
 /// </summary>
 public static class GameScene
 {
@@ -29,7 +29,7 @@ public static class GameScene
             stain.AddComponent<StackBall_ParticlesCtrl>().hideTime = 3;
         }
         Pool("Particles", stain);
-        Ball(Prefab("Ball/ball_1"));
+        for (int skin = 1; skin <= 30; skin++) Ball(Prefab("Ball/ball_" + skin));
 
         GameObject canvas = Obj("Canvas", null, false);
         Transform c = canvas.transform;

@@ -67,6 +67,27 @@ public class LevelTests
     }
 
     [Fact]
+    public void ALevelAfterChoosingAnotherSkinPlaysWithThatSkinsBall()
+    {
+        StackBall_MainPanel main = Game.Start();
+        Game.Data.currentPlayerLV = 3;
+        main.btnChangeSkin.onClick.Invoke();
+        Game.Run(0.1f);
+        StackBall_ChangeSkinPanel panel = main.ChangeSkinPanel.GetComponent<StackBall_ChangeSkinPanel>();
+        panel.btnRight.onClick.Invoke();
+        panel.btnRight.onClick.Invoke();
+        panel.btnChoose.onClick.Invoke();
+
+        main.playBtn.onClick.Invoke();
+        Game.Run(0.2f);
+
+        Assert.Equal("ball_3(Clone)", Ball.name);
+        Smash(Object.FindObjectOfType<BallControl>(), 1);
+        Assert.Equal(1, Count);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
     public void PressSmashesReleaseBouncesGroundWins()
     {
         BallControl ctl = Play();

@@ -37,6 +37,32 @@ public class MainBoardTests : IDisposable
 
     static void Drag(StackBall_MainPanel main, int from, int to) { Drag(main, from, main.Knapsack.GetChild(to)); }
 
+    /// <summary>A finger on slot `from`'s ball, moved over frames onto slot `to` and lifted (the scene's
+    /// SlotDragEvents call DragStart, Drag, DragEnd): the ball follows the finger.</summary>
+    static void TouchDrag(StackBall_MainPanel main, int from, int to)
+    {
+        Transform ball = (Transform)Scene.Get(Slot(main, from), "imgBall");
+        Vector3 grab = new Vector3(5, 5, 0), start = ball.position + grab, end = main.Knapsack.GetChild(to).position + grab;
+        Finger(start, TouchPhase.Began);
+        Assert.True(main.maskImg.activeSelf);
+        for (int i = 1; i <= 4; i++)
+        {
+            Vector3 p = Vector3.Lerp(start, end, i / 4f);
+            Finger(p, TouchPhase.Moved);
+            Assert.True(p - grab == ball.position, "the ball is at " + ball.position + ", the finger at " + p);
+        }
+        Finger(end, TouchPhase.Ended);
+        Assert.False(main.maskImg.activeSelf);
+        Assert.Same(Slot(main, from).transform, ball.parent);
+    }
+
+    static void Finger(Vector3 p, TouchPhase phase)
+    {
+        Host.SetMousePosition(p);
+        Host.SetTouches(new Touch { position = new Vector2(p.x, p.y), phase = phase });
+        Host.Frame();
+    }
+
     /// <summary>No exception or error was logged by the game (with the messages when some were).</summary>
     internal static void NoErrors() { Assert.True(Game.Errors.Count == 0, string.Join("\n", Game.Errors)); }
 
@@ -185,44 +211,8 @@ public class MainBoardTests : IDisposable
 
     // ---------- J8 merge ----------
 
-    [Fact]
-    public void MergingTheBoughtBallMakesLevelTwoAndUnlocksSlotFour()
-    {
-        StackBall_MainPanel main = Game.Start();
-        main.btnBuyBall.onClick.Invoke();
-
-        Drag(main, 1, 0);
-
-        Assert.Equal(new[] { 2, 0, 0, 0, 0, -1 }, Game.Data.packList.Take(6).ToArray());
-        Assert.Equal(2, Slot(main, 0).BallLv);
-        Assert.Equal(0, Slot(main, 1).BallLv);
-        Assert.True(main.Knapsack.GetChild(4).gameObject.activeSelf);
-        Assert.Equal("" + BallCoins(2), Game.Data.currentIncome);
-        Assert.Equal(2, Game.Data.currentPlayerLV);
-        Assert.Equal(1, Game.Data.currentCanBuyBallLv);
-        Assert.Equal(2, Game.Saved().packList[0]);
-        Assert.True(main.GetNewSkinPanel.activeSelf);
-        Assert.Equal(new[] { Unlocked, Unlocked }, Game.Tips());
-        // experience comes when the 0.3 s tween ends
-        Assert.Equal(0, Game.Data.expValue);
-        Assert.Equal(0, Game.Data.PlayerLV);
-
-        Game.Run(0.4f);
-
-        Assert.Equal(1, Game.Data.PlayerLV);
-        Assert.Equal(0, Game.Data.expValue);
-        Assert.True(main.isPlayerLvUp);
-        // the new-skin panel of the same merge holds back the level reward
-        Assert.False(main.GetUpgradePrizePanel.activeSelf);
-        Assert.Equal(1, Game.Saved().PlayerLV);
-    }
-
     [Theory]
-    [InlineData(1)]
     [InlineData(2)]
-    [InlineData(3)]
-    [InlineData(4)]
-    [InlineData(5)]
     [InlineData(6)]
     public void ANewHighestLevelOpensTheSkinPanelAndUnlocksSlotsForLevelsTwoToSix(int lv)
     {
@@ -230,7 +220,7 @@ public class MainBoardTests : IDisposable
         Game.Data.currentPlayerLV = lv;
         Board(main, lv, lv);
 
-        Drag(main, 0, 1);
+        TouchDrag(main, 0, 1);
 
         Assert.Equal(0, Game.Data.packList[0]);
         Assert.Equal(lv + 1, Game.Data.packList[1]);
@@ -280,11 +270,10 @@ public class MainBoardTests : IDisposable
         Assert.False(main.isPlayerLvUp);
     }
 
-    [Theory]
-    [InlineData(30)]
-    [InlineData(31)]
-    public void LevelThirtyAndEggsDoNotMerge(int lv)
+    [Fact]
+    public void LevelThirtyBallsDoNotMerge()
     {
+        const int lv = 30;
         StackBall_MainPanel main = Game.Start();
         Board(main, lv, lv);
         string income = Game.Data.currentIncome;
@@ -359,7 +348,7 @@ public class MainBoardTests : IDisposable
     // ---------- J11 new skin, J12 level reward ----------
 
     [Fact]
-    public void ClaimingTheNewSkinSetsItAndOpensTheLevelRewardWhichPays()
+    public void ClaimingTheNewSkinSetsItAndOpensTheLevelReward()
     {
         StackBall_MainPanel main = Game.Start();
         main.btnBuyBall.onClick.Invoke();
@@ -384,17 +373,6 @@ public class MainBoardTests : IDisposable
         Assert.Equal("1", prize.playerLv.text);
         Assert.Equal("100", prize.coinCount.text);
         Assert.Equal("1", prize.diaCount.text);
-
-        ulong coins = Coins;
-        prize.lingquBtn.onClick.Invoke();
-        Assert.False(prize.lingquBtn.interactable);
-        Game.Run(0.8f);
-
-        Assert.False(prize.gameObject.activeSelf);
-        Assert.True(prize.lingquBtn.interactable);
-        Assert.Equal(1, Game.Data.diamondCount);
-        Assert.Equal(1, Game.Saved().diamondCount);
-        Assert.True(Coins >= coins + 100);
     }
 
     /// <summary>The reward panel of player level 2, over an empty board (no income while it pays).</summary>

@@ -26,6 +26,8 @@ public static class MainScene
         Children(main.btnVideoAddDia.transform, 3);
         main.promoBtn1.gameObject.AddComponent<Image>();
         main.promoBtn2.gameObject.AddComponent<Image>();
+        main.maskImg.SetActive(false);
+        canvas.AddComponent<SlotDragEvents>();
 
         Transform c = canvas.transform;
         StackBall_SetPanel set = Make<StackBall_SetPanel>("SetPanel", c);
@@ -120,7 +122,8 @@ public static class MainScene
         slot.SetActive(true);
     }
 
-    /// <summary>The shop: ballList and othersList, each List/A/ScrollView(ScrollRect)/Viewport/Content with 8 items.</summary>
+    /// <summary>The shop: ballList and othersList, each List/A/ScrollView(ScrollRect)/Viewport/Content with 8 items in one
+    /// column of 600×150 cells 20 apart (item i at y −75 − 170·i from the content's top), a 600×700 view.</summary>
     static StackBall_StorePanel Store(Transform canvas)
     {
         StackBall_StorePanel store = Make<StackBall_StorePanel>("StorePanel", canvas);
@@ -137,18 +140,53 @@ public static class MainScene
     static Transform List<T>(Transform list, System.Action<T> shape) where T : Component
     {
         Transform scroll = Obj("ScrollView", Obj("A", list).transform).transform;
-        scroll.gameObject.AddComponent<ScrollRect>();
-        GameObject content = Obj("Content", Obj("Viewport", scroll).transform, false);
-        content.AddComponent<GridLayoutGroup>().constraint = GridLayoutGroup.Constraint.FixedColumnCount;
+        ScrollRect scrollRect = scroll.gameObject.AddComponent<ScrollRect>();
+        Transform viewport = Obj("Viewport", scroll).transform;
+        ((RectTransform)scroll).sizeDelta = ((RectTransform)viewport).sizeDelta = new Vector2(600, 700);
+        GameObject content = Obj("Content", viewport, false);
+        GridLayoutGroup grid = content.AddComponent<GridLayoutGroup>();
+        grid.constraint = GridLayoutGroup.Constraint.FixedColumnCount;
+        grid.constraintCount = 1;
+        grid.cellSize = new Vector2(600, 150);
+        grid.spacing = new Vector2(0, 20);
         content.AddComponent<ContentSizeFitter>();
+        ((RectTransform)content.transform).sizeDelta = new Vector2(600, 8 * 150 + 7 * 20);
+        scrollRect.content = (RectTransform)content.transform;
         Set(content.AddComponent<InfinityGridLayoutGroupRank>(), "minAmount", 8);
         for (int i = 0; i < 8; i++)
         {
             T item = Make<T>("item" + i, content.transform);
+            ((RectTransform)item.transform).anchoredPosition = new Vector2(0, -75 - 170 * i);
             shape(item);
             item.gameObject.SetActive(true);
         }
         content.SetActive(true);
         return content.transform;
+    }
+}
+
+/// <summary>The slots' EventTriggers with the EventSystem's part: a single touch that begins on a slot drags it
+/// (DragStart), each move calls Drag and the end DragEnd, in the frame the touch is seen.</summary>
+public class SlotDragEvents : MonoBehaviour
+{
+    StackBall_PackItemCol dragged;
+
+    void Update()
+    {
+        if (Input.touchCount != 1) return;
+        Touch touch = Input.GetTouch(0);
+        if (touch.phase == TouchPhase.Began)
+        {
+            dragged = null;
+            foreach (Transform slot in StackBall_MainPanel.Instance.Knapsack)
+                if (Vector3.Distance(slot.position, new Vector3(touch.position.x, touch.position.y, 0)) < 100) dragged = slot.GetComponent<StackBall_PackItemCol>();
+            if (dragged != null) dragged.DragStart();
+        }
+        else if (dragged != null && touch.phase == TouchPhase.Moved) dragged.Drag();
+        else if (dragged != null && touch.phase == TouchPhase.Ended)
+        {
+            dragged.DragEnd();
+            dragged = null;
+        }
     }
 }

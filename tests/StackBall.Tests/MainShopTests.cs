@@ -56,6 +56,47 @@ public class MainShopTests : IDisposable
         Assert.Equal("20", Game.Data.currentIncome);
     }
 
+    /// <summary>A finger moves the list's content by dy a frame (the engine raises onValueChanged) until done.</summary>
+    static void Scroll(Transform content, float dy, Func<bool> done)
+    {
+        RectTransform rect = (RectTransform)content;
+        for (int i = 0; i < 100 && !done(); i++)
+        {
+            rect.anchoredPosition += new Vector2(0, dy);
+            Game.Run(1f / 30f);
+        }
+        Assert.True(done());
+    }
+
+    [Fact]
+    public void TheShopListScrollsToLaterLevelsWhichSellAsTheFirstOnes()
+    {
+        StackBall_MainPanel main = Game.Start();
+        StackBall_BallItemsCol[] items = OpenShop(main, 16);
+        Transform content = main.StorePanel.GetComponent<StackBall_StorePanel>().ballListContent;
+        Game.Data.coinsCount = "1000000000";
+
+        Scroll(content, 20, () => items.Any(i => i.currentItemID == 12));
+        StackBall_BallItemsCol item = items.Single(i => i.currentItemID == 12);
+        Assert.Equal(content.childCount - 1, item.transform.GetSiblingIndex());
+        Assert.Equal(new[] { 5, 6, 7, 8, 9, 10, 11, 12 }, items.Select(i => i.currentItemID).OrderBy(id => id));
+        Assert.Equal("LV.12", item.lvTxt.text);
+        Assert.Equal("X" + NumberCol.Instance.NumberFormat(ulong.Parse(Game.Data.currentPriceList[11])), item.priceTxt.text);
+        Assert.Equal(0, Face(item));
+        ulong coins = Coins, price = ulong.Parse(Game.Data.currentPriceList[11]);
+
+        item.buyBallByCoin.onClick.Invoke();
+
+        Assert.Equal(12, Game.Data.packList[1]);
+        Assert.Equal(coins - price, Coins);
+        Assert.Equal("" + (ulong)(price * 1.175f), Game.Data.currentPriceList[11]);
+        Assert.Equal("X" + NumberCol.Instance.NumberFormat((ulong)(price * 1.175f)), item.priceTxt.text);
+
+        Scroll(content, -20, () => ((RectTransform)content).anchoredPosition.y <= 0);
+        Assert.Equal(Enumerable.Range(1, 8), items.Select(i => i.currentItemID).OrderBy(id => id));
+        Assert.Equal(1, content.GetChild(0).GetComponent<StackBall_BallItemsCol>().currentItemID);
+    }
+
     [Fact]
     public void TheShopWithoutCoinsOpensTheUpgradeBuyAndWithoutSlotShowsTheTip()
     {
@@ -135,7 +176,7 @@ public class MainShopTests : IDisposable
         Assert.Equal(0, Game.Data.diamondCount);
         Assert.Equal("100", Game.Data.currentPriceList[0]);
         Assert.Equal(0, Game.Data.currentDiaPrice[0]);
-        Assert.True(Coins >= coins);
+        Assert.Equal(coins, Coins);
         Assert.Equal(2, Face(items[0]));
     }
 }
