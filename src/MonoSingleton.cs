@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 单例组件：Instance 返回场景中活着的那个（没有就新建一个），Init 在使用前只执行一次
+/// 单例组件: Instance 返回场景中活着的那个（没有就新建一个），Init 在使用前只执行一次
 /// </summary>
 public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>
 {

@@ -1,7 +1,7 @@
 /// <summary>
-/// 单例基类: the first read of Instance makes the one T and calls its Init.
+/// Singleton base class: the first read of Instance makes the one T and calls its Init.
 /// </summary>
-public abstract class Singleton<T> where T : class, new()
+public abstract class Singleton<T> where T : Singleton<T>, new()
 {
     private static T instance;
 
@@ -13,11 +13,7 @@ public abstract class Singleton<T> where T : class, new()
             {
                 // Stored before Init runs, so Init may itself read Instance (StackBall_DataManager does).
                 instance = new T();
-                Singleton<T> singleton = instance as Singleton<T>;
-                if (singleton != null)
-                {
-                    singleton.Init();
-                }
+                instance.Init();
             }
             return instance;
         }

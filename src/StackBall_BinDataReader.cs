@@ -4,8 +4,8 @@ using tabtoy;
 using UnityEngine;
 
 /// <summary>
-/// 配置表读取: loads the ball, experience and store tables (tabtoy binary, Resources/Config/*.bytes)
-/// once, and answers lookups by ID.
+/// Config table reader: loads the ball, experience and store tables (tabtoy binary,
+/// Resources/Config/*.bytes) once, and answers lookups by ID.
 /// </summary>
 public class StackBall_BinDataReader : Singleton<StackBall_BinDataReader>
 {
@@ -38,7 +38,7 @@ public class StackBall_BinDataReader : Singleton<StackBall_BinDataReader>
         return reader;
     }
 
-    /// <summary>小球配置; null (after a logged error) for an unknown ID</summary>
+    /// <summary>Ball config; null (after a logged error) for an unknown ID</summary>
     public BallConfigDefine GetBallConfigData(int id)
     {
         return this.ballConfig.GetBallConfigByID(id);
@@ -47,12 +47,10 @@ public class StackBall_BinDataReader : Singleton<StackBall_BinDataReader>
     /// <summary>All ball rows in ID order (30 balls, then the two eggs)</summary>
     public List<BallConfigDefine> GetBallConfigList()
     {
-        List<BallConfigDefine> list = new List<BallConfigDefine>(this.ballConfig.BallConfig);
-        list.Sort((a, b) => a.ID.CompareTo(b.ID));
-        return list;
+        return new List<BallConfigDefine>(this.ballConfig.BallConfig);
     }
 
-    /// <summary>等级配置: the need and reward for reaching player level id</summary>
+    /// <summary>Level config: the need and reward for reaching player level id</summary>
     public ExperienceConfigDefine GetExperienceConfigData(int id)
     {
         return this.experienceConfig.GetExperienceConfigByID(id);

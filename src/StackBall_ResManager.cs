@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 资源加载: prefabs and sprites from Resources.
+/// Resource loading: prefabs and sprites from Resources.
 /// </summary>
 public class StackBall_ResManager : Singleton<StackBall_ResManager>
 {

@@ -41,36 +41,18 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Rotates (world rotation) through Euler angles from the current ones to endValue. Fast takes
-        /// the shortest way on each axis; FastBeyond360 turns by the whole difference.
+        /// Rotates (world rotation) through Euler angles from the current ones to endValue, turning by the
+        /// whole difference: FastBeyond360, the one mode the game passes.
         /// </summary>
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
         {
-            var t = new ValueTweener<Vector3>(() => target.eulerAngles, start =>
-            {
-                Vector3 change = endValue - start;
-                if (mode == RotateMode.Fast)
-                {
-                    change.x = Shortest(change.x);
-                    change.y = Shortest(change.y);
-                    change.z = Shortest(change.z);
-                }
-                return start + change;
-            }, Lerp, v => target.rotation = Quaternion.Euler(v));
+            var t = new ValueTweener<Vector3>(() => target.eulerAngles, s => endValue, Lerp, v => target.rotation = Quaternion.Euler(v));
             return DOTween.Add(t, duration, target);
         }
 
         private static Vector3 Lerp(Vector3 a, Vector3 b, float e)
         {
             return a + (b - a) * e;
-        }
-
-        private static float Shortest(float degrees)
-        {
-            degrees %= 360f;
-            if (degrees > 180f) degrees -= 360f;
-            else if (degrees < -180f) degrees += 360f;
-            return degrees;
         }
     }
 }

@@ -44,7 +44,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool isTrigger;
-        public bool enabled = true;
     }
     public class MeshCollider : Collider { }
     public class BoxCollider : Collider { }
@@ -82,7 +81,6 @@ namespace UnityEngine
             get { return startedAt >= 0 && (loop || clip != null && Time.unscaledTime - startedAt < clip.length); }
         }
         public void Play() { startedAt = Time.unscaledTime; }
-        public void Stop() { startedAt = -1f; }
     }
 
     public class ParticleSystem : Component
@@ -111,7 +109,6 @@ namespace UnityEngine
     {
         [System.NonSerialized] bool owned;
         public Material sharedMaterial;
-        public bool enabled = true;
         /// <summary>Like Unity, reading material gives this renderer its own copy of the shared one.</summary>
         public Material material
         {
@@ -134,7 +131,6 @@ namespace UnityEngine
         public int width = 1;
         public int height = 1;
         public Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
     public class Sprite : Object

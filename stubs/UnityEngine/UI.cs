@@ -15,7 +15,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
     }
 
@@ -23,8 +22,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
     }
 }
@@ -67,7 +64,6 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public float minValue, maxValue = 1f;
         public float value;
     }
 
@@ -80,7 +76,7 @@ namespace UnityEngine.UI
 
     public class RectOffset
     {
-        public int left, right, top, bottom;
+        public int top, bottom;
     }
 
     public abstract class LayoutGroup : MonoBehaviour
