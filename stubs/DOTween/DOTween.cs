@@ -21,12 +21,10 @@ namespace DG.Tweening
     }
 
     /// <summary>
-    /// Fast takes the shortest way to the end angles; FastBeyond360 turns by the full difference
-    /// (0 to -360 is one whole turn).
+    /// FastBeyond360 turns by the full difference (0 to -360 is one whole turn).
     /// </summary>
     public enum RotateMode
     {
-        Fast,
         FastBeyond360
     }
 
