@@ -36,8 +36,11 @@ public class BootTests
         Assert.Equal(hongBao, PlayerPrefs.GetInt("HongBao"));
         StackBall_MainPanel main = StackBall_MainPanel.Instance;
         Assert.Equal(hongBao == 1, main.imgHongBao.activeSelf);
-        if (hongBao == 1) Assert.Equal(HongBaoType.XinRen, main.HongBaoUI.GetComponent<HongBaoPanel>().type);
-        if (hongBao == 1) Assert.True(main.HongBaoUI.activeSelf);
+        if (hongBao == 1)
+        {
+            Assert.True(main.HongBaoUI.activeSelf);
+            Assert.Equal(HongBaoType.XinRen, main.HongBaoUI.GetComponent<HongBaoPanel>().type);
+        }
     }
 
     [Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -92,7 +91,7 @@ public class DailyTests
         Application.LogCallback seen = (text, stack, type) => failed |= text == "Sign in FAILED!";
         Application.logMessageReceived += seen;
         button.onClick.Invoke();
-        for (int i = 0; i < 1000 && !failed && !sign.imgDiamond.activeSelf; i++) { Game.Run(1f / 30f); Thread.Sleep(2); }
+        Game.RunUntil(() => failed || sign.imgDiamond.activeSelf);
         Application.logMessageReceived -= seen;
         Game.Run(1f);
     }

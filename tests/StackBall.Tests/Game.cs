@@ -80,17 +80,23 @@ public static class Game
     }
 
     /// <summary>Boots with the game-switch server's stand-in giving this game the switch `answer` (null: no server,
-    /// no setting), and runs frames paced to real time, as on a phone, until the boot's request is done (at most
-    /// 10 s), then half a second more.</summary>
+    /// no setting), and runs frames until the boot's request is done, then half a second more.</summary>
     public static void BootAsking(string answer)
     {
         using (GameSwitchServer server = answer == null ? null : new GameSwitchServer(welvabex.GaltaBex.getPrjectId() + "=" + answer))
         {
             if (server != null) Environment.SetEnvironmentVariable("WEB_HOSTS", "gameswitch.example=" + server.Address);
             Boot(0f);
-            for (int i = 0; i < 300 && Host.WebRequests > 0; i++) { Host.Frame(); Thread.Sleep(33); }
+            RunUntil(() => Host.WebRequests == 0);
             Host.Run(0.5f);
         }
+    }
+
+    /// <summary>Runs frames of 1/30 s paced to real time, as on a phone, until done (at most 10 s): for what
+    /// another thread brings, a web answer or an SDK callback.</summary>
+    public static void RunUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 300 && !done(); i++) { Host.Frame(); Thread.Sleep(33); }
     }
 
     /// <summary>Reset, boot, and the main panel after its first frames.</summary>
