@@ -130,9 +130,9 @@ public class InfinityScrollbar : MonoBehaviour
 		// actually sits.
 		handle_Pos_y = myHandle_rect.anchoredPosition.y;
 		// This is 0 with the handle at the top and 1 at the bottom, and the grid moves by that
-		// share of its height.
+		// share of its height less the bar's.
 		float num = (handle_Pos_y - y_max) / (y_min - y_max);
-		grid_y = grid_maxHight * num * -1f;
+		grid_y = (grid_maxHight + myHeght) * num * -1f;
 		Grid_rect.anchoredPosition = new Vector2(0f, grid_y);
 	}
 
@@ -173,7 +173,7 @@ public class InfinityScrollbar : MonoBehaviour
 	{
 		// Within 0.3 of either end, the handle hides after hideBarTime; anywhere else,
 		// HideMyHandle runs at once.
-		if (Mathf.Abs(_curGridPos_y) < 0.3f || Mathf.Abs(Mathf.Abs(_curGridPos_y) - Mathf.Abs(grid_maxHight)) < 0.3f)
+		if (Mathf.Abs(_curGridPos_y) < 0.3f || Mathf.Abs(Mathf.Abs(_curGridPos_y) - Mathf.Abs(grid_maxHight + myHeght)) < 0.3f)
 		{
 			Invoke("HideMyHandle", hideBarTime);
 		}

@@ -31,24 +31,24 @@ public class NumberCol : Singleton<NumberCol>
         {
             dst = (value / 1000000.0).ToString("f2") + "M";
         }
-        else if (value < 100000000000)
+        else if (value < 1000000000000)
         {
             dst = (value / 1000000000.0).ToString("f2") + "B";
         }
-        else if (value < 10000000000000)
+        else if (value < 1000000000000000)
         {
-            dst = (value / 100000000000.0).ToString("f2") + "T";
-        } else if (value < 1000000000000000)
+            dst = (value / 1000000000000.0).ToString("f2") + "T";
+        } else if (value < 1000000000000000000)
         {
-            dst = (value / 10000000000000.0).ToString("f2") + "aa";
+            dst = (value / 1000000000000000.0).ToString("f2") + "aa";
         }
-        else if (value < 100000000000000000)
+        else if (value < 1000000000000000000000.0)
         {
-            dst = (value / 1000000000000000.0).ToString("f2") + "bb";
+            dst = (value / 1000000000000000000.0).ToString("f2") + "bb";
         }
         else
         {
-            dst = (value / 100000000000000000.0).ToString("f2") + "cc";
+            dst = (value / 1000000000000000000000.0).ToString("f2") + "cc";
         }
 
         return dst;

@@ -56,7 +56,7 @@ public class StackBall_DoubleIncomePanel : MonoBehaviour
                 GameDataCol.Instance.ShouYiEndTime += 60;
             }
 
-            GameDataCol.Instance.IncomeBeiShu_XianShi *= 5;
+            GameDataCol.Instance.IncomeBeiShu_XianShi = 5;
 
             StackBall_DataManager.Instance.SaveByJson();
 
@@ -98,7 +98,7 @@ public class StackBall_DoubleIncomePanel : MonoBehaviour
                     GameDataCol.Instance.ShouYiEndTime += 60;
                 }
 
-                GameDataCol.Instance.IncomeBeiShu_XianShi *= 5;
+                GameDataCol.Instance.IncomeBeiShu_XianShi = 5;
 
                 StackBall_DataManager.Instance.SaveByJson();
 

@@ -90,6 +90,7 @@ public class StackBall_FailPanel : MonoSingleton<StackBall_FailPanel>
                 txtGetDiamond2.text = "x" + getDiamondCount * 3;
                 imgDiamond.transform.position = btnSanBei.transform.position;
                 btnSanBei.interactable = false;
+                btnLingQu.interactable = false;
                 if (getDiamondCount == 0)
                 {
                     gameObject.SetActive(false);
@@ -117,6 +118,7 @@ public class StackBall_FailPanel : MonoSingleton<StackBall_FailPanel>
         txtGetDiamond2.text = "x" + getDiamondCount;
         imgDiamond.transform.position = btnLingQu.transform.position;
         btnLingQu.interactable = false;
+        btnSanBei.interactable = false;
         if (getDiamondCount == 0)
         {
             gameObject.SetActive(false);
@@ -137,6 +139,11 @@ public class StackBall_FailPanel : MonoSingleton<StackBall_FailPanel>
     void HelpBtnClick()
     {
         AudioManager.Instance.PlaySound(21);
+    }
+
+    private void OnDisable()
+    {
+        btnSanBei.transform.DOKill();
     }
 
     private void Update()

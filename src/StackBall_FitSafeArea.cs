@@ -14,7 +14,7 @@ public class StackBall_FitSafeArea : MonoBehaviour
     {
         _selfRect = GetComponent<RectTransform>();
         welvabex.Rect safeRect = GaltaBex.getSafeInsets();
-        _selfRect.offsetMax -= new Vector2(safeRect.left, safeRect.top);
-        _selfRect.offsetMin += new Vector2(safeRect.right, safeRect.bottom);
+        _selfRect.offsetMax -= new Vector2(safeRect.right, safeRect.top);
+        _selfRect.offsetMin += new Vector2(safeRect.left, safeRect.bottom);
     }
 }

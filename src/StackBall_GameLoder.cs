@@ -125,6 +125,7 @@ public class StackBall_GameLoder : MonoBehaviour
                 Debug.Log(data + "_2_" + PlayerPrefs.GetInt("HongBao"));
             }
         }
+        getData.Dispose();
     }
 
     IEnumerator GetText()

@@ -90,6 +90,8 @@ public class StackBall_GetUpgradePrizePanel : MonoBehaviour
             AudioManager.Instance.ChangeMusicVolume(1);
             if (isReward)
             {
+                lingquBtn.interactable = false;
+                byVideoBtn.interactable = false;
                 imgGold.SetActive(true);
                 AudioManager.Instance.PlaySound(18,1f);
                 

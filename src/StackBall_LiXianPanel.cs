@@ -41,7 +41,7 @@ public class StackBall_LiXianPanel : MonoBehaviour
             }
             else
             {
-                ss = 12 * 60 * 60;
+                ss = ss > 0 ? 12 * 60 * 60 : 0;
             }
         }
         

@@ -163,10 +163,9 @@ public class StackBall_LotteryPanel : MonoBehaviour
             }
         };
         OnAdCloseCallback onClose = (isReward) => {
-           
+            AudioManager.Instance.ChangeMusicVolume(1);
             if (isReward)
             {
-                AudioManager.Instance.ChangeMusicVolume(1);
                 LotteryEvent();
                 UpdateInfo();
                 Singleton<StackBall_DataManager>.Instance.SaveByJson();

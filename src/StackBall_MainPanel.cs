@@ -896,6 +896,7 @@ public class StackBall_MainPanel : MonoSingleton<StackBall_MainPanel>
 
         Texture2D image = targetFile.texture;
         Sprite sprite = Sprite.Create(targetFile.texture, new UnityEngine.Rect(0, 0, image.width, image.height), new Vector2(0.5f, 0.5f));
+        targetFile.Dispose();
         Image iconImage = button.GetComponent<Image>();
         iconImage.sprite = sprite;
         iconImage.SetNativeSize();

@@ -64,6 +64,7 @@ public class StackBall_PassPanel : MonoBehaviour
         txtGetDiaCount.text = "x" + 2;
         diamondImg.transform.position = nextBtn.transform.position;
         nextBtn.interactable = false;
+        videoNextBtn.interactable = false;
         AudioManager.Instance.PlaySound(18);
         diamondImg.transform.DOMove(MonoSingleton<StackBall_GamePanel>.Instance.diaCount.transform.position, 1).SetEase(Ease.InOutCirc).OnComplete(() =>
         {
@@ -103,6 +104,7 @@ public class StackBall_PassPanel : MonoBehaviour
                 txtGetDiaCount.text = "x" + 6;
                 diamondImg.transform.position = nextBtn.transform.position;
                 nextBtn.interactable = false;
+                videoNextBtn.interactable = false;
                 AudioManager.Instance.PlaySound(18);
                 diamondImg.transform.DOMove(MonoSingleton<StackBall_GamePanel>.Instance.diaCount.transform.position, 1).SetEase(Ease.InOutCirc).OnComplete(() =>
                 {
@@ -129,6 +131,10 @@ public class StackBall_PassPanel : MonoBehaviour
         welvabex.LyAds.openAd(Singleton<Const>.Instance.AdList[1]);
         Singleton<StackBall_DataManager>.Instance.currentCount = 0;
         SceneManager.LoadScene("StackBall_MainScence");
+    }
+    private void OnDisable()
+    {
+        videoNextBtn.transform.DOKill();
     }
     private void Update()
     {

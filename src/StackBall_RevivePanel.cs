@@ -45,6 +45,11 @@ public class StackBall_RevivePanel : MonoBehaviour
         }
     }
 
+    private void OnDisable()
+    {
+        imgQuan.transform.DOKill();
+    }
+
     void Start()
     {
         reviveBtn.onClick.AddListener(ReviveBtnClick);
@@ -112,10 +117,10 @@ public class StackBall_RevivePanel : MonoBehaviour
             welvabex.OnAdCloseCallback onAdCloseCallback = (isRewarded) =>
             {
                 Debug.Log("onAdCloseCallback 1111111");
+                AudioManager.Instance.ChangeMusicVolume(1);
                 if (isRewarded)
                 {
 
-                    AudioManager.Instance.ChangeMusicVolume(1);
                     MonoSingleton<StackBall_GameManager>.Instance.OnRiviveGame();
                 }
                 else

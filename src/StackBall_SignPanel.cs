@@ -166,9 +166,9 @@ public class StackBall_SignPanel : MonoBehaviour
         };
         OnAdCloseCallback onClose = delegate (bool isReward)
         {
+            AudioManager.Instance.ChangeMusicVolume(1);
             if (isReward)
             {
-                AudioManager.Instance.ChangeMusicVolume(1);
                 //完整看完视频
                 GameSign.sign(Singleton<Const>.Instance.modeId, delegate (int retCode)
                 {

@@ -110,7 +110,7 @@ public class StackBall_UpBallPanel : MonoBehaviour
 
 
         };
-        LyAds.openAd(Singleton<Const>.Instance.AdList[9], onOpen, onClose);
+        LyAds.openAd(Singleton<Const>.Instance.AdList[10], onOpen, onClose);
     }
 
     /// <summary>

@@ -36,6 +36,16 @@ namespace welvabex
         static OnPauseMusicFunc s_onPauseMusicFunc = null;
         static OnResumeMusicFunc s_onResumeMusicFunc = null;
 
+        // Native code keeps the trampolines it is given, so the delegates behind them must stay alive.
+        static OnSplashScreenFinishListener s_COnSplashScreenFinishListenerDelegate = s_COnSplashScreenFinishListener;
+        static OnBecameForegroundListener s_COnBecameForegroundListenerDelegate = s_COnBecameForegroundListener;
+        static OnBecameBackgroundListener s_COnBecameBackgroundListenerDelegate = s_COnBecameBackgroundListener;
+        static OnAwakenListener s_COnAwakenListenerDelegate = s_COnAwakenListener;
+        static OpenExitGameCallback s_COpenExitGameCallbackDelegate = s_COpenExitGameCallback;
+        static OnJumpReturnCallback s_COnJumpReturnCallbackDelegate = s_COnJumpReturnCallback;
+        static OnPauseMusicFunc s_COnPauseMusicFuncDelegate = s_COnPauseMusicFunc;
+        static OnResumeMusicFunc s_COnResumeMusicFuncDelegate = s_COnResumeMusicFunc;
+
         /// <summary>
         /// MonoPInvokeCallback lets native code call back into a static method under AOT builds.
         /// For that reason only these static methods are handed to native code.
@@ -149,25 +159,25 @@ namespace welvabex
             s_onSplashScreenFinishListener = onSplashScreenFinishListener;
             // The Unity-side listener is stored before native registration, so a callback that
             // fires right away still finds it.
-            GaltaBex_c.Welvabex_Games_onSplashScreenFinish(s_COnSplashScreenFinishListener);
+            GaltaBex_c.Welvabex_Games_onSplashScreenFinish(s_COnSplashScreenFinishListenerDelegate);
         }
 
         public static void setOnBecameForegroundListener(OnBecameForegroundListener onBecameForegroundListener)
         {
             s_onBecameForegroundListener = onBecameForegroundListener;
-            GaltaBex_c.Welvabex_Games_setOnBecameForegroundListener(s_COnBecameForegroundListener);
+            GaltaBex_c.Welvabex_Games_setOnBecameForegroundListener(s_COnBecameForegroundListenerDelegate);
         }        
 
         public static void setOnBecameBackgroundListener(OnBecameBackgroundListener onBecameBackgroundListener)
         {
             s_onBecameBackgroundListener = onBecameBackgroundListener;
-            GaltaBex_c.Welvabex_Games_setOnBecameBackgroundListener(s_COnBecameBackgroundListener);
+            GaltaBex_c.Welvabex_Games_setOnBecameBackgroundListener(s_COnBecameBackgroundListenerDelegate);
         }
 
         public static void setOnAwakenListener(OnAwakenListener onAwakenListener)
         {
             s_onAwakenListener = onAwakenListener;
-            GaltaBex_c.Welvabex_Games_setOnAwakenListener(s_COnAwakenListener);
+            GaltaBex_c.Welvabex_Games_setOnAwakenListener(s_COnAwakenListenerDelegate);
         }
 
         public static bool checkSignature()
@@ -205,7 +215,7 @@ namespace welvabex
             s_openExitGameCallback = openExitGameCallback;
             // The callback is stored before the native dialog opens, so the result always finds
             // it.
-            GaltaBex_c.Welvabex_Games_openExitGame(s_COpenExitGameCallback);
+            GaltaBex_c.Welvabex_Games_openExitGame(s_COpenExitGameCallbackDelegate);
         }
 
         public static bool isComment()
@@ -218,7 +228,7 @@ namespace welvabex
             // This overwrites any callback still pending from an earlier jumpMarket or openComment
             // call.
             s_onJumpReturnCallback = onJumpReturnCallback;
-            return GaltaBex_c.Welvabex_Games_openComment(s_COnJumpReturnCallback);
+            return GaltaBex_c.Welvabex_Games_openComment(s_COnJumpReturnCallbackDelegate);
         }
 
         public static bool checkJumpMarket()
@@ -228,25 +238,25 @@ namespace welvabex
 
         public static bool checkJumpMarket(int jumpType)
         {
-            return GaltaBex_c.Welvabex_Games_checkJumpMarket();
+            return GaltaBex_c.Welvabex_Games_checkJumpMarket2(jumpType);
         }
 
         public static bool jumpMarket(OnJumpReturnCallback onJumpReturnCallback)
         {
             s_onJumpReturnCallback = onJumpReturnCallback;
-            return GaltaBex_c.Welvabex_Games_jumpMarket(s_COnJumpReturnCallback);
+            return GaltaBex_c.Welvabex_Games_jumpMarket(s_COnJumpReturnCallbackDelegate);
         }
 
         public static bool jumpMarket(OnJumpReturnCallback onJumpReturnCallback, int jumpType)
         {
             s_onJumpReturnCallback = onJumpReturnCallback;
-            return GaltaBex_c.Welvabex_Games_jumpMarket2(s_COnJumpReturnCallback, jumpType);
+            return GaltaBex_c.Welvabex_Games_jumpMarket2(s_COnJumpReturnCallbackDelegate, jumpType);
         }
 
         public static bool jumpMarket(OnJumpReturnCallback onJumpReturnCallback, int jumpType, string packageName)
         {
             s_onJumpReturnCallback = onJumpReturnCallback;
-            return GaltaBex_c.Welvabex_Games_jumpMarket3(s_COnJumpReturnCallback, jumpType, packageName);
+            return GaltaBex_c.Welvabex_Games_jumpMarket3(s_COnJumpReturnCallbackDelegate, jumpType, packageName);
         }
 
         public static bool isWhShare()
@@ -279,13 +289,13 @@ namespace welvabex
         public static void onPauseMusic(OnPauseMusicFunc onPauseMusicFunc)
         {
             s_onPauseMusicFunc = onPauseMusicFunc;
-            GaltaBex_c.Welvabex_Games_onPauseMusic(s_COnPauseMusicFunc);
+            GaltaBex_c.Welvabex_Games_onPauseMusic(s_COnPauseMusicFuncDelegate);
         }
 
         public static void onResumeMusic(OnResumeMusicFunc onResumeMusicFunc)
         {
             s_onResumeMusicFunc = onResumeMusicFunc;
-            GaltaBex_c.Welvabex_Games_onResumeMusic(s_COnResumeMusicFunc);
+            GaltaBex_c.Welvabex_Games_onResumeMusic(s_COnResumeMusicFuncDelegate);
         }
 
         public static bool hasVibrator()

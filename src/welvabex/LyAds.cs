@@ -86,6 +86,10 @@ namespace welvabex
         private static Dictionary<int, OpenAdResultCallback> s_openAdResultCallbacks = new Dictionary<int, OpenAdResultCallback>();
         private static Dictionary<int, OnAdCloseCallback> s_onAdCloseCallbacks = new Dictionary<int, OnAdCloseCallback>();
 
+        // Native code keeps these function pointers until the ad closes, so the delegates behind them must stay alive.
+        private static LyAds_c.COpenAdResultCallback s_COpenAdResultCallbackDelegate = s_COpenAdResultCallback;
+        private static LyAds_c.COnAdCloseCallback s_COnAdCloseCallbackDelegate = s_COnAdCloseCallback;
+
         [MonoPInvokeCallback(typeof(LyAds_c.COpenAdResultCallback))]
         private static void s_COpenAdResultCallback(bool isSuccess, int key)
         {
@@ -128,7 +132,7 @@ namespace welvabex
         }
         public static void switchOffAd()
         {
-            LyAds_c.Welvabex_Ads_switchOnAd();
+            LyAds_c.Welvabex_Ads_switchOffAd();
         }
 
         ///  打开广告
@@ -165,7 +169,7 @@ namespace welvabex
                 s_onAdCloseCallbacks.Add(key, onAdCloseCallback);
             }
 
-            LyAds_c.Welvabex_Ads_openAd_with_key(adPositionName, s_COpenAdResultCallback, s_COnAdCloseCallback, key);
+            LyAds_c.Welvabex_Ads_openAd_with_key(adPositionName, s_COpenAdResultCallbackDelegate, s_COnAdCloseCallbackDelegate, key);
         }
 
         public static void closeAd(string adPositionName)

@@ -89,7 +89,14 @@ namespace welvabex
 
                     foreach (Action action in msgQueueCopy)
                     {
-                        action();
+                        try
+                        {
+                            action();
+                        }
+                        catch (Exception e)
+                        {
+                            Debug.LogException(e);
+                        }
                     }
                 }
             }

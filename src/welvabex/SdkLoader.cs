@@ -7,6 +7,9 @@ namespace welvabex
     {
         private delegate void RequestAppThreadFunc();
 
+        // Native code keeps the function pointer, so the delegate behind it must stay alive.
+        private static RequestAppThreadFunc s_CRequestAppThreadFuncDelegate = CRequestAppThreadFunc;
+
         /// <summary>
         /// Native code calls this method. MonoPInvokeCallback marks it so AOT builds can hand it to
         /// native code as a function pointer.
@@ -37,7 +40,7 @@ namespace welvabex
         public static void init()
         {
             LyThread.init();
-            Welvabex_SdkLoader_setRequestAppThreadFunc(CRequestAppThreadFunc);
+            Welvabex_SdkLoader_setRequestAppThreadFunc(s_CRequestAppThreadFuncDelegate);
             Welvabex_SdkLoader_init();
             LyCrash.init();
         }

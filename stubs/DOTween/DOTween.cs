@@ -160,6 +160,20 @@ namespace DG.Tweening
             return (Tweener)t;
         }
 
+        internal static int Kill(UnityEngine.Object target)
+        {
+            int killed = 0;
+            foreach (Tween t in tweens)
+            {
+                if (t.active && ReferenceEquals(t.target, target))
+                {
+                    t.active = false;
+                    killed++;
+                }
+            }
+            return killed;
+        }
+
         private static void EnsureRunner()
         {
             if (runner) return;

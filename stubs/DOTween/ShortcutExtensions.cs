@@ -50,6 +50,12 @@ namespace DG.Tweening
             return DOTween.Add(t, duration, target);
         }
 
+        /// <summary>Kills the target's tweens without completing them: their OnComplete is not called.</summary>
+        public static int DOKill(this Component target)
+        {
+            return DOTween.Kill(target);
+        }
+
         private static Vector3 Lerp(Vector3 a, Vector3 b, float e)
         {
             return a + (b - a) * e;

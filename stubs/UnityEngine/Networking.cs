@@ -44,7 +44,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly Task<byte[]> task;
         public WWW(string url) { this.url = url; task = Http.Get(url); }
@@ -56,6 +56,8 @@ namespace UnityEngine
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
         /// <summary>Nothing is decoded: a blank texture named after the url.</summary>
         public Texture2D texture { get { return new Texture2D { name = url }; } }
+        /// <summary>Nothing native is held here: nothing to release.</summary>
+        public void Dispose() { }
     }
 }
 

@@ -89,6 +89,14 @@ public class BoostTests
         Assert.True(main.ufoBtn.activeSelf);
         Assert.False(main.jingbixialuo.activeSelf);
         Assert.Equal(5UL, IncomeOfNextSecond());
+
+        // bought while a lottery ×2 runs: ×5 in its place, 60 s added to what is left
+        Game.Data.diamondCount = 20;
+        GameDataCol.Instance.IncomeBeiShu_XianShi = 2;
+        GameDataCol.Instance.ShouYiEndTime = Time.time + 100f;
+        OpenFromUfo(main).accelerateByDia.onClick.Invoke();
+        Assert.Equal(5f, GameDataCol.Instance.IncomeBeiShu_XianShi);
+        Assert.Equal(Time.time + 160f, GameDataCol.Instance.ShouYiEndTime, 3);
         Assert.Empty(Game.Errors);
     }
 

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -54,6 +55,36 @@ public class BootTests
         Assert.Equal("5", Game.Data.currentIncome);
         Assert.Equal(start + 3 * 5, ulong.Parse(Game.Data.coinsCount));
         Assert.Equal(Game.Data.coinsCount, Game.Saved().coinsCount);
+
+        // the coin label's units step by a thousand
+        Game.Data.coinsCount = "500000000000";
+        Game.Run(1f);
+        Assert.Equal("500.00B", StackBall_MainPanel.Instance.txtMoney.text);
+        Game.Data.coinsCount = "34227114528029200";
+        Game.Run(1f);
+        Assert.Equal("34.23aa", StackBall_MainPanel.Instance.txtMoney.text);
+    }
+
+    [Fact]
+    public void AnSdkCallbackThatThrowsLeavesTheOthersToRun()
+    {
+        Game.Start();
+        int ran = 0;
+        void PostFromSdkThread(System.Action action)
+        {
+            Thread sdk = new Thread(() => welvabex.LyThread.post(action));
+            sdk.Start();
+            sdk.Join();
+        }
+
+        PostFromSdkThread(() => throw new System.InvalidOperationException("callback failed"));
+        PostFromSdkThread(() => ran++);
+        Game.Run(0.1f);
+        PostFromSdkThread(() => ran++);
+        Game.Run(0.1f);
+
+        Assert.Equal(2, ran);
+        Assert.Contains("callback failed", Assert.Single(Game.Errors));
     }
 
     [Fact]

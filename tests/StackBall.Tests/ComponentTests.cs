@@ -123,6 +123,14 @@ public class ComponentTests
         Assert.Equal(h, handle.sizeDelta.y, 3);
         Assert.Equal(-h / 2, handle.anchoredPosition.y, 3);
 
+        // Dragging the handle scrolls the grid by the handle's share of its travel, of the 390 the grid can scroll.
+        sb.OnPointDown();
+        Host.SetMousePosition(new Vector3(0, -80, 0));
+        sb.OnDrag();
+        float share = (handle.anchoredPosition.y + h / 2) / (h - 200f);
+        Assert.True(share > 0.1f);
+        Assert.Equal(390f * share, sb.Grid_rect.anchoredPosition.y, 3);
+
         // Grid scrolled by half of what it can (390 = 590 - 200): handle at the bar's middle; fully: at its bottom.
         sb.OnInfinityGridMove(195f);
         Assert.Equal(-100f, handle.anchoredPosition.y, 3);
@@ -177,7 +185,7 @@ public class ComponentTests
 
         Game.Run(0.1f);
 
-        // Stand-in device: top 80, bottom 40, no side insets (so the swapped sides of D15 do not show).
+        // Stand-in device: top 80, bottom 40, no side insets.
         Assert.Equal(new Vector2(0, -80), rect.offsetMax);
         Assert.Equal(new Vector2(0, 40), rect.offsetMin);
         Assert.Empty(Game.Errors);

@@ -187,14 +187,14 @@ public class DailyTests
         Assert.False(main.liXianPanl.activeSelf);
         Game.Restart();
         StackBall_GameData saved = Game.Saved();
-        long away = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - secondsAway;
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), away = now - secondsAway;
         saved.LastExitTimeChou = away.ToString();
         File.WriteAllText(Path.Combine(Game.Dir, "game_Data.json"), LitJson.JsonMapper.ToJson(saved));
         Game.Boot();
         Game.Run(0.2f);
         StackBall_LiXianPanel panel = StackBall_MainPanel.Instance.liXianPanl.GetComponent<StackBall_LiXianPanel>();
         Assert.True(panel.gameObject.activeSelf);
-        Assert.True(long.Parse(Game.Saved().LastExitTimeChou) > away);
+        Assert.True(long.Parse(Game.Saved().LastExitTimeChou) >= now);
         Game.Data.packList[0] = 0;
         Game.Run(1f);
         coins = ulong.Parse(Game.Data.coinsCount);
@@ -215,6 +215,10 @@ public class DailyTests
         Assert.Equal(Game.Data.coinsCount, Game.Saved().coinsCount);
         Assert.False(panel.gameObject.activeSelf);
         Assert.Empty(Game.Errors);
+
+        // a clock set back an hour pays nothing
+        panel = ComeBackAfter(-3600, out coins);
+        Assert.Equal("0", panel.txtMoney.text);
     }
 
     [Fact]

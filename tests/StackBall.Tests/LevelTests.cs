@@ -147,6 +147,7 @@ public class LevelTests
         BallControl ctl = Play();
         Win(ctl);
         Ui<StackBall_PassPanel>().nextBtn.onClick.Invoke();
+        Assert.False(Ui<StackBall_PassPanel>().videoNextBtn.interactable); // no second reward while the diamonds fly
         Game.Run(1.1f);
 
         Assert.Equal(2, Game.Saved().diamondCount);
