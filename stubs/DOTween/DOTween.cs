@@ -160,18 +160,12 @@ namespace DG.Tweening
             return (Tweener)t;
         }
 
-        internal static int Kill(UnityEngine.Object target)
+        internal static void Kill(UnityEngine.Object target)
         {
-            int killed = 0;
             foreach (Tween t in tweens)
             {
-                if (t.active && ReferenceEquals(t.target, target))
-                {
-                    t.active = false;
-                    killed++;
-                }
+                if (ReferenceEquals(t.target, target)) t.active = false;
             }
-            return killed;
         }
 
         private static void EnsureRunner()

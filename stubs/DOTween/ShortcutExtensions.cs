@@ -51,9 +51,9 @@ namespace DG.Tweening
         }
 
         /// <summary>Kills the target's tweens without completing them: their OnComplete is not called.</summary>
-        public static int DOKill(this Component target)
+        public static void DOKill(this Component target)
         {
-            return DOTween.Kill(target);
+            DOTween.Kill(target);
         }
 
         private static Vector3 Lerp(Vector3 a, Vector3 b, float e)
