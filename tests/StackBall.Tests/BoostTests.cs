@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J16 timed ×2 (ShouYiPanel), J17 UFO → DoubleIncomePanel ×5.</summary>
+/// <summary>Timed ×2 (ShouYiPanel), UFO → DoubleIncomePanel ×5.</summary>
 public class BoostTests
 {
     static ulong IncomeOfNextSecond()

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>J1 boot and the game-switch server's answer, J2 idle income, J25 exit: the boot scene's object as the example creates it.</summary>
+/// <summary>Boot and the game-switch server's answer, idle income, exit: the boot scene's object as the example creates it.</summary>
 public class BootTests
 {
     [Fact]

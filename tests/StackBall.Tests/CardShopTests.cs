@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J15: the card shop (StorePanel othersBtn → card list → StackBall_OtherItemsCol).</summary>
+/// <summary>The card shop (StorePanel othersBtn → card list → StackBall_OtherItemsCol).</summary>
 public class CardShopTests
 {
     static StackBall_StorePanel OpenCards(StackBall_MainPanel main)

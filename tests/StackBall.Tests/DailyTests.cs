@@ -5,10 +5,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J18 capsule lottery, J19 daily sign-in, J21 offline earnings.</summary>
+/// <summary>Capsule lottery, daily sign-in, offline earnings.</summary>
 public class DailyTests
 {
-    // ---------- J18: the seed gives the prize (a colour draw, then randRate over 0..100) ----------
+    // ---------- The seed gives the prize (a colour draw, then randRate over 0..100) ----------
     const int TenDiamonds = 1, ThreeRevives = 2, TwentyDiamonds = 3, IncomeX2 = 0;
 
     static StackBall_GetPrizePanel Draw(StackBall_LotteryPanel lottery, Button button, int seed)
@@ -73,7 +73,7 @@ public class DailyTests
         Assert.Empty(Game.Errors);
     }
 
-    // ---------- J19: the native stand-in keeps "count yyyymmdd" in welvabex_sign_ytdd2.txt ----------
+    // ---------- The native stand-in keeps "count yyyymmdd" in welvabex_sign_ytdd2.txt ----------
     static string SignFile { get { return Path.Combine(Game.Dir, "welvabex_sign_ytdd2.txt"); } }
     static string Day(int daysAgo) { return DateTime.Now.AddDays(-daysAgo).ToString("yyyyMMdd"); }
 
@@ -179,7 +179,7 @@ public class DailyTests
         Assert.Empty(Game.Errors);
     }
 
-    // ---------- J21: a later run opens LiXianPanel with the earnings for the time away ----------
+    // ---------- A later run opens LiXianPanel with the earnings for the time away ----------
     /// <summary>A first run, then a second one after secondsAway; the board is emptied so only rewards move the coins.</summary>
     static StackBall_LiXianPanel ComeBackAfter(long secondsAway, out ulong coins)
     {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Scene;
 
-/// <summary>J23: red envelopes (HongBaoPanel), the 19.5 threshold, cash-out (TiXianPanel) and rules (ShuoMingPanel).</summary>
+/// <summary>Red envelopes (HongBaoPanel), the 19.5 threshold, cash-out (TiXianPanel) and rules (ShuoMingPanel).</summary>
 public class HongBaoTests
 {
     /// <summary>A newcomer boots with the switch server answering "1"; otherwise the switch is 1 from an earlier run.</summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>J26–J33: the level scene, reached from the main panel's play button. The test plays the
+/// <summary>The level scene, reached from the main panel's play button. The test plays the
 /// physics: it moves the ball and delivers OnTriggerEnter/OnCollisionEnter as the engine would.</summary>
 public class LevelTests
 {

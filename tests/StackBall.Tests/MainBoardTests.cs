@@ -72,7 +72,7 @@ public class MainBoardTests : IDisposable
 
     static ulong BallCoins(int lv) { return Singleton<StackBall_BinDataReader>.Instance.GetBallConfigData(lv).Coins; }
 
-    // ---------- J3 buy the current ball with coins ----------
+    // ---------- Buy the current ball with coins ----------
 
     [Fact]
     public void BuyButtonPlacesTheCurrentBallInTheFirstFreeSlot()
@@ -122,7 +122,7 @@ public class MainBoardTests : IDisposable
         Assert.Empty(Game.Tips());
     }
 
-    // ---------- J7 upgrade buy (UpBallPanel) ----------
+    // ---------- Upgrade buy (UpBallPanel) ----------
 
     static StackBall_UpBallPanel OpenUpBall(StackBall_MainPanel main)
     {
@@ -209,7 +209,7 @@ public class MainBoardTests : IDisposable
         Assert.Equal(3, Game.Saved().packList[1]);
     }
 
-    // ---------- J8 merge ----------
+    // ---------- Merge ----------
 
     [Theory]
     [InlineData(2)]
@@ -288,7 +288,7 @@ public class MainBoardTests : IDisposable
         Assert.False(main.GetNewSkinPanel.activeSelf);
     }
 
-    // ---------- J9 move / swap ----------
+    // ---------- Move / swap ----------
 
     [Fact]
     public void DraggingOntoAnEmptySlotMovesTheBallAndOntoAnotherLevelSwaps()
@@ -313,7 +313,7 @@ public class MainBoardTests : IDisposable
         Assert.Equal(new[] { 1, 0, 2, 0 }, Game.Data.packList.Take(4).ToArray());
     }
 
-    // ---------- J10 sell ----------
+    // ---------- Sell ----------
 
     [Fact]
     public void DraggingOntoTheRecycleButtonSellsTheBall()
@@ -345,7 +345,7 @@ public class MainBoardTests : IDisposable
         Assert.Empty(Game.Tips());
     }
 
-    // ---------- J11 new skin, J12 level reward ----------
+    // ---------- New skin, level reward ----------
 
     [Fact]
     public void ClaimingTheNewSkinSetsItAndOpensTheLevelReward()
@@ -442,7 +442,7 @@ public class MainBoardTests : IDisposable
         Assert.Equal(0, Game.Data.diamondCount);
     }
 
-    // ---------- J13 change skin ----------
+    // ---------- Change skin ----------
 
     [Fact]
     public void TheSkinPanelBrowsesReachedLevelsAndChoosesOne()
@@ -499,7 +499,7 @@ public class MainBoardTests : IDisposable
         Assert.Equal(2, Game.Data.skinID);
     }
 
-    // ---------- J14 eggs ----------
+    // ---------- Eggs ----------
 
     [Fact]
     public void EggsDropEveryThirtySecondsAndTheColourEggAt122AboveLevelThree()
@@ -621,7 +621,7 @@ public class MainBoardTests : IDisposable
         Assert.Equal("5", Game.Data.currentIncome);
     }
 
-    // ---------- J20 video diamonds ----------
+    // ---------- Video diamonds ----------
 
     [Fact]
     public void TheVideoButtonGivesFiveDiamonds()

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J4–J6: the ball shop (StorePanel, its InfinityGridLayoutGroupRank list of StackBall_BallItemsCol).</summary>
+/// <summary>The ball shop (StorePanel, its InfinityGridLayoutGroupRank list of StackBall_BallItemsCol).</summary>
 public class MainShopTests : IDisposable
 {
     public void Dispose() { MainBoardTests.NoErrors(); }

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J22 settings, J24 cross-promotion buttons.</summary>
+/// <summary>Settings, cross-promotion buttons.</summary>
 public class SettingsTests
 {
     static StackBall_SetPanel OpenSettings(StackBall_MainPanel main)
