@@ -46,12 +46,12 @@ public class InfinityScrollbar : MonoBehaviour
 
 	private void Awake()
 	{
-		myHandle_rect = base.transform.Find("Handle").GetComponent<RectTransform>();
+		myHandle_rect = transform.Find("Handle").GetComponent<RectTransform>();
 		myHeght = GetComponent<RectTransform>().rect.height;
 		curGrid = Grid_rect.GetComponent<GridLayoutGroup>();
 		if (ShowOnlyOnMove)
 		{
-			myHandle_rect.gameObject.SetActive(value: false);
+			myHandle_rect.gameObject.SetActive(false);
 		}
 	}
 
@@ -59,13 +59,12 @@ public class InfinityScrollbar : MonoBehaviour
 	{
 		// Grid height is kept negative: cells, the gaps between them, and padding. For example, 10
 		// cells of 50 with spacing 10 and no padding give -590.
-		grid_maxHight = (curGrid.cellSize.y * (float)Num + curGrid.spacing.y * (float)(Num - 1) + ((LayoutGroup)curGrid).padding.top + ((LayoutGroup)curGrid).padding.bottom) * -1f;
-		float num = grid_maxHight * -1f / myHeght;
+		grid_maxHight = (curGrid.cellSize.y * Num + curGrid.spacing.y * (Num - 1) + curGrid.padding.top + curGrid.padding.bottom) * -1f;
+		float gridToBarRatio = grid_maxHight * -1f / myHeght;
 		// The handle covers the visible share of the bar: a bar 200 high over a 590 grid gives a
 		// handle about 68 high.
-		handle_height = myHeght / num;
-		float width = myHandle_rect.rect.width;
-		myHandle_rect.sizeDelta = new Vector2(width, Mathf.Abs(handle_height));
+		handle_height = myHeght / gridToBarRatio;
+		myHandle_rect.sizeDelta = new Vector2(myHandle_rect.rect.width, Mathf.Abs(handle_height));
 		handle_Pos_y = -1f * handle_height * 0.5f;
 		// The handle's anchored y runs from y_max at the top to y_min at the bottom, so it never
 		// leaves the bar.
@@ -73,8 +72,8 @@ public class InfinityScrollbar : MonoBehaviour
 		y_min = handle_height * 0.5f - myHeght;
 		// These are the same limits in world space, taken from the bar's own position, and they
 		// clamp the raw mouse y.
-		posY_max = handle_height * -0.5f + myHeght * 0.5f + base.transform.position.y;
-		posY_min = handle_height * 0.5f - myHeght * 0.5f + base.transform.position.y;
+		posY_max = handle_height * -0.5f + myHeght * 0.5f + transform.position.y;
+		posY_min = handle_height * 0.5f - myHeght * 0.5f + transform.position.y;
 		myHandle_rect.anchoredPosition = new Vector2(0f, handle_Pos_y);
 		// A list that fits inside the bar has nothing to scroll, so the handle stays hidden.
 		tooShort = Mathf.Abs(grid_maxHight) <= myHeght;
@@ -131,8 +130,8 @@ public class InfinityScrollbar : MonoBehaviour
 		handle_Pos_y = myHandle_rect.anchoredPosition.y;
 		// This is 0 with the handle at the top and 1 at the bottom, and the grid moves by that
 		// share of its height less the bar's.
-		float num = (handle_Pos_y - y_max) / (y_min - y_max);
-		grid_y = (grid_maxHight + myHeght) * num * -1f;
+		float scrollFraction = (handle_Pos_y - y_max) / (y_min - y_max);
+		grid_y = (grid_maxHight + myHeght) * scrollFraction * -1f;
 		Grid_rect.anchoredPosition = new Vector2(0f, grid_y);
 	}
 
@@ -153,10 +152,10 @@ public class InfinityScrollbar : MonoBehaviour
 		{
 			if (!myHandle_rect.gameObject.activeSelf)
 			{
-				myHandle_rect.gameObject.SetActive(value: true);
+				myHandle_rect.gameObject.SetActive(true);
 			}
-			float num = _grid_y / (grid_maxHight + myHeght);
-			handle_Pos_y = -1f * num * (y_min - y_max) + y_max;
+			float negativeScrollFraction = _grid_y / (grid_maxHight + myHeght);
+			handle_Pos_y = -1f * negativeScrollFraction * (y_min - y_max) + y_max;
 			if (handle_Pos_y > y_max)
 			{
 				handle_Pos_y = y_max;
@@ -187,7 +186,7 @@ public class InfinityScrollbar : MonoBehaviour
 	{
 		if (ShowOnlyOnMove && myHandle_rect.gameObject.activeSelf)
 		{
-			myHandle_rect.gameObject.SetActive(value: false);
+			myHandle_rect.gameObject.SetActive(false);
 			isDown = false;
 		}
 	}

@@ -16,9 +16,9 @@ public class ShakeByDistance : MonoBehaviour
 
 	private void Update()
 	{
-		float num = Vector3.Distance(Player.transform.position, base.transform.position);
+		float currentDistance = Vector3.Distance(Player.transform.position, transform.position);
 		// Linear falloff: 4 units away with Distance 10 gives 0.6, and Distance or farther gives
 		// 0.
-		_shakeInstance.ScaleMagnitude = 1f - Mathf.Clamp01(num / Distance);
+		_shakeInstance.ScaleMagnitude = 1f - Mathf.Clamp01(currentDistance / Distance);
 	}
 }
