@@ -54,7 +54,7 @@ public class GameDataCol : MonoBehaviour
 
 
         //金币暂时缓存
-        data.coinsCount = ((System.Convert.ToUInt64(data.coinsCount)) + (System.Convert.ToUInt64(System.Convert.ToUInt64((data.currentIncome))*(1d * data.IncomeBeiShu* data.JiaSuBeiShu* IncomeBeiShu_XianShi* JiaSuBeiShu_XianShi)))).ToString();
+        data.coinsCount = ((System.Convert.ToUInt64(data.coinsCount)) + (System.Convert.ToUInt64(System.Convert.ToUInt64((data.currentIncome))*(data.IncomeBeiShu* data.JiaSuBeiShu* IncomeBeiShu_XianShi* JiaSuBeiShu_XianShi)))).ToString();
 
         Singleton<StackBall_DataManager>.Instance.SaveByJson();
 

@@ -436,15 +436,15 @@ public class StackBall_MainPanel : MonoSingleton<StackBall_MainPanel>
         imgCurrentBuyBall.overrideSprite = Singleton<StackBall_ResManager>.Instance.LoadBallSprits()[data.currentCanBuyBallLv];
         txtLv.text = "" + data.PlayerLV;
         txtMoney.text = Singleton<NumberCol>.Instance.NumberFormat(Convert.ToUInt64(data.coinsCount));
-        // Income shown is the base income times both saved and both timed multipliers, truncated
+        // Income shown is the base income times both saved and both timed multipliers, rounded
         // to a whole number. For example, 100 with IncomeBeiShu 2 and the others at 1 shows
         // "200/S".
-        txtShouYi.text = (Singleton<NumberCol>.Instance.NumberFormat(Convert.ToUInt64(Convert.ToUInt64(data.currentIncome) * (1d * data.IncomeBeiShu * data.JiaSuBeiShu * GameDataCol.Instance.IncomeBeiShu_XianShi * GameDataCol.Instance.JiaSuBeiShu_XianShi)))) + "/S";
+        txtShouYi.text = (Singleton<NumberCol>.Instance.NumberFormat(Convert.ToUInt64(Convert.ToUInt64(data.currentIncome) * (data.IncomeBeiShu * data.JiaSuBeiShu * GameDataCol.Instance.IncomeBeiShu_XianShi * GameDataCol.Instance.JiaSuBeiShu_XianShi)))) + "/S";
         txtDiamond.text = "" + data.diamondCount;
         // The multiplier is rounded to two decimals, then shown as a percentage. For example, 1.5
         // × 1 shows "收益150%".
-        txtShouYiBaifenBi.text = "收益" + (int)(Math.Round((1d * data.IncomeBeiShu * GameDataCol.Instance.IncomeBeiShu_XianShi), 2, MidpointRounding.AwayFromZero) * 100) + "%";
-        txtJiaSu.text = "加速" + (int)(Math.Round((1d * data.JiaSuBeiShu * GameDataCol.Instance.JiaSuBeiShu_XianShi), 2, MidpointRounding.AwayFromZero) * 100) + "%";
+        txtShouYiBaifenBi.text = "收益" + (int)(Math.Round((data.IncomeBeiShu * GameDataCol.Instance.IncomeBeiShu_XianShi), 2, MidpointRounding.AwayFromZero) * 100) + "%";
+        txtJiaSu.text = "加速" + (int)(Math.Round((data.JiaSuBeiShu * GameDataCol.Instance.JiaSuBeiShu_XianShi), 2, MidpointRounding.AwayFromZero) * 100) + "%";
 
         // currentPriceList is indexed by level − 1, so currentCanBuyBallLv must be at least 1.
         txtCurrentPrice.text = Singleton<NumberCol>.Instance.NumberFormat(Convert.ToUInt64(data.currentPriceList[data.currentCanBuyBallLv - 1]));
@@ -540,7 +540,7 @@ public class StackBall_MainPanel : MonoSingleton<StackBall_MainPanel>
         data.coinsCount = "" + (Convert.ToUInt64(data.coinsCount) - Convert.ToUInt64(data.currentPriceList[ballLv - 1]));
         // Each purchase raises that level's coin price by 17.5%, truncated. For example, 1000
         // becomes 1175.
-        data.currentPriceList[ballLv - 1] = "" + (ulong)((float)Convert.ToUInt64(data.currentPriceList[ballLv - 1]) * 1.175f);
+        data.currentPriceList[ballLv - 1] = "" + (ulong)(Convert.ToUInt64(data.currentPriceList[ballLv - 1]) * 1.175f);
         data.currentIncome = "" + (Convert.ToUInt64(data.currentIncome) + Singleton<StackBall_BinDataReader>.Instance.GetBallConfigData(ballLv).Coins);
         data.packList[index] = ballLv;
         UptateInfo();
@@ -836,9 +836,9 @@ public class StackBall_MainPanel : MonoSingleton<StackBall_MainPanel>
                 data.diamondCount -= data.currentDiaPrice[ballLv - 1];
                 // 价格上涨1.175倍
                 Debug.Log(data.currentDiaPrice[ballLv - 1] * 1.175f);
-                // The diamond price rises by 17.5% after a paid purchase and is truncated. For
-                // example, 20 becomes 23.
-                data.currentDiaPrice[ballLv - 1] = (int)Convert.ToInt16(data.currentDiaPrice[ballLv - 1] * 1.175f);
+                // The diamond price rises by 17.5% after a paid purchase and is rounded. For
+                // example, 3 becomes 4.
+                data.currentDiaPrice[ballLv - 1] = Convert.ToInt16(data.currentDiaPrice[ballLv - 1] * 1.175f);
                 GetBall(ballLv, temp_2);
                 Singleton<StackBall_DataManager>.Instance.SaveByJson();
             }
