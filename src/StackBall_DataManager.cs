@@ -64,9 +64,7 @@ public class StackBall_DataManager : Singleton<StackBall_DataManager>
             string dataJson = sr.ReadToEnd();
             sr.Close();
             // 将其序列化成对象
-            StackBall_GameData gameData = JsonMapper.ToObject<StackBall_GameData>(dataJson);
-
-            return gameData;
+            return JsonMapper.ToObject<StackBall_GameData>(dataJson);
         }
 
         this.data = new StackBall_GameData();
@@ -98,9 +96,7 @@ public class StackBall_DataManager : Singleton<StackBall_DataManager>
             string dataJson = sr.ReadToEnd();
             sr.Close();
             // 将其序列化成对象
-            StackBall_StoreData storeData = JsonMapper.ToObject<StackBall_StoreData>(dataJson);
-
-            return storeData;
+            return JsonMapper.ToObject<StackBall_StoreData>(dataJson);
         }
 
         this.storeData = new StackBall_StoreData();
