@@ -140,7 +140,7 @@ public class StackBall_PlayerBall : MonoBehaviour
     }
 
     public static float pitch = 1;
-    Rigidbody component;
+    Rigidbody pieceRigidbody;
     private void DestroyFloors(Collider other)
     {
         Singleton<StackBall_DataManager>.Instance.currentCount++;
@@ -155,18 +155,18 @@ public class StackBall_PlayerBall : MonoBehaviour
         {
             if(child.gameObject.GetComponent<Rigidbody>())
             {
-                component = child.gameObject.GetComponent<Rigidbody>();
+                pieceRigidbody = child.gameObject.GetComponent<Rigidbody>();
             }
             else
             {
-                component = child.gameObject.AddComponent<Rigidbody>();
+                pieceRigidbody = child.gameObject.AddComponent<Rigidbody>();
             }
             Vector3 dir = child.transform.position.x < 0 ? Vector3.left : Vector3.right;
-            component.isKinematic = false;
+            pieceRigidbody.isKinematic = false;
             child.GetComponent<MeshCollider>().isTrigger = true;
-            component.constraints = RigidbodyConstraints.None;
-            component.velocity = (Vector3.up + dir * 1.5f + Vector3.forward * -1f) * 9;
-            component.angularVelocity = new Vector3(Random.Range(-600, 600), Random.Range(-600, 600), Random.Range(-600, 600));
+            pieceRigidbody.constraints = RigidbodyConstraints.None;
+            pieceRigidbody.velocity = (Vector3.up + dir * 1.5f + Vector3.forward * -1f) * 9;
+            pieceRigidbody.angularVelocity = new Vector3(Random.Range(-600, 600), Random.Range(-600, 600), Random.Range(-600, 600));
         }
         other.transform.parent.GetComponent<StackBall_FloorCol>().Initial(true);
     }
