@@ -10,7 +10,7 @@ namespace welvabex
         internal static extern void Welvabex_Games_getSafeInsets(ref float left, ref float top, ref float right, ref float bottom);
 
         [DllImport("welvabex")]
-        internal static extern void Welvabex_Games_onSplashScreenFinish(OnSplashScreenFinishListener onRemoveSplashScreenFinishListener);
+        internal static extern void Welvabex_Games_onSplashScreenFinish(OnSplashScreenFinishListener onSplashScreenFinishListener);
 
         //游戏是否为前台
         [DllImport("welvabex")]
@@ -60,7 +60,7 @@ namespace welvabex
 
         //打开退出游戏
         [DllImport("welvabex")]
-        internal static extern void Welvabex_Games_openExitGame(OpenExitGameCallback isConfirmExit);
+        internal static extern void Welvabex_Games_openExitGame(OpenExitGameCallback openExitGameCallback);
 
 
         //检测是否有不良词汇
@@ -197,7 +197,7 @@ namespace welvabex
 
         //查询推广数据属性
         [DllImport("welvabex")]
-        internal static extern void Welvabex_Games_getPromoteAppPosition(int id, StringBuilder url, int size);
+        internal static extern void Welvabex_Games_getPromoteAppPosition(int id, StringBuilder position, int size);
 
         [DllImport("welvabex")]
         internal static extern void Welvabex_Games_getPromoteAppTitle(int id, StringBuilder title, int size);

@@ -90,33 +90,29 @@ namespace welvabex
         {
             // The native call takes a map handle, not a managed dictionary, so every pair is
             // copied into a fresh native map. The attributes argument must not be null.
-            global::System.IntPtr handler = CMap_c.welvabex_cmap_init_str_str();
+            System.IntPtr map = CMap_c.welvabex_cmap_init_str_str();
             foreach (System.Collections.Generic.KeyValuePair<string, string> keyValuePair in attributes)
             {
-                string key = keyValuePair.Key;
-                string value = keyValuePair.Value;
-                CMap_c.welvabex_cmap_setValue_str_str(handler, key, value);
+                CMap_c.welvabex_cmap_setValue_str_str(map, keyValuePair.Key, keyValuePair.Value);
             }
-            LyAnalytics_c.Welvabex_Analytics_event3(eventId, handler);
+            LyAnalytics_c.Welvabex_Analytics_event3(eventId, map);
             // The map is freed only after the event call returns, because the native call reads
             // it. The handle is not used after this line.
-            CMap_c.welvabex_cmap_cleanup(handler);
+            CMap_c.welvabex_cmap_cleanup(map);
         }
 
         public static void eventValue(string eventId, System.Collections.Generic.Dictionary<string, string> attributes, int duration)//除自身属性参数(attributes)外，还有额外的int类型参数，例如游戏过关的关卡数，也有重要的分析价值，因此可以使用int类型参数。
         {
             // The attributes are copied the same way as in eventNum. Duration is sent beside the
             // map as a plain int.
-            global::System.IntPtr handler = CMap_c.welvabex_cmap_init_str_str();
+            System.IntPtr map = CMap_c.welvabex_cmap_init_str_str();
             foreach (System.Collections.Generic.KeyValuePair<string, string> keyValuePair in attributes)
             {
-                string key = keyValuePair.Key;
-                string value = keyValuePair.Value;
-                CMap_c.welvabex_cmap_setValue_str_str(handler, key, value);
+                CMap_c.welvabex_cmap_setValue_str_str(map, keyValuePair.Key, keyValuePair.Value);
             }
-            LyAnalytics_c.Welvabex_Analytics_event4(eventId, handler, duration);
+            LyAnalytics_c.Welvabex_Analytics_event4(eventId, map, duration);
             // The handle is released only after event4 has returned.
-            CMap_c.welvabex_cmap_cleanup(handler);
+            CMap_c.welvabex_cmap_cleanup(map);
         }
     }
 }
