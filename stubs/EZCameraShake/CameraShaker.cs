@@ -50,8 +50,8 @@ namespace EZCameraShake
                 else if (c.CurrentState != CameraShakeState.Inactive)
                 {
                     Vector3 shake = c.UpdateShake(Time.deltaTime);
-                    posAddShake += Scale(shake, c.PositionInfluence);
-                    rotAddShake += Scale(shake, c.RotationInfluence);
+                    posAddShake += Vector3.Scale(shake, c.PositionInfluence);
+                    rotAddShake += Vector3.Scale(shake, c.RotationInfluence);
                 }
             }
             transform.localPosition = posAddShake + RestPositionOffset;
@@ -80,11 +80,6 @@ namespace EZCameraShake
             shake.StartFadeIn(fadeInTime);
             cameraShakeInstances.Add(shake);
             return shake;
-        }
-
-        private static Vector3 Scale(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         }
     }
 }

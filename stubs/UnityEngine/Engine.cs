@@ -183,7 +183,7 @@ namespace UnityEngine
         // ---------- coroutines ----------
         internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string name)
         {
-            Coroutine c = new Coroutine { owner = mb, root = routine, methodName = name };
+            Coroutine c = new Coroutine { owner = mb, methodName = name };
             c.stack.Push(routine);
             coroutines.Add(c);
             Step(c);
@@ -379,7 +379,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitFor;

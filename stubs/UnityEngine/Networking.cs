@@ -39,8 +39,7 @@ namespace UnityEngine
         internal static string Error(Task<byte[]> task)
         {
             if (!task.IsFaulted) return null;
-            Exception e = task.Exception.GetBaseException();
-            return e.Message;
+            return task.Exception.GetBaseException().Message;
         }
     }
 
